@@ -1,0 +1,27 @@
+using System.Runtime.Serialization;
+
+namespace CalsaRex
+{
+    /// <summary>
+    /// Data contract for an account record that holds both refresh and access tokens.
+    /// </summary>
+    [DataContractAttribute]
+    public class SugarSyncDBAccount
+    {
+        [DataMemberAttribute]
+        public int ID { get; set; }
+        [DataMemberAttribute]
+        public int UserID { get; set; }
+        [DataMemberAttribute]
+        public string Title { get; set; }
+        /// <summary>
+        /// Kept separately from AccessToken so that each can be replaced on its own.
+        /// </summary>
+        [DataMemberAttribute]
+        public string RefreshToken { get; set; }
+        [DataMemberAttribute]
+        public string AccessToken { get; set; }
+        [DataMemberAttribute]
+        public string ServiceID { get; set; }
+    }
+}
