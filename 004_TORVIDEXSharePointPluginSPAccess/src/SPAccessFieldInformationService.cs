@@ -206,7 +206,7 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 		/// <returns>目的のツリー要素の情報</returns>
 		public DocLibInformation GetDocLibInfoFromDocLibName( string doclibName ) {
 			SPWriteLog.Instance.Debug( "Start" );
-			Lists ls = this.CreateSharePointListsInstance( this.AccountInfo );
+			Lists ls = this.CreateSharePointLists( this.AccountInfo );
 			DocLibInformation ret = new DocLibInformation();
 
 			XmlDocument doc;
@@ -286,7 +286,7 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 			SPWriteLog.Instance.Debug( "Start" );
 			string value = dateTimeFieldInfo.DefaultValue;
 			try {
-				Lists ls = this.CreateSharePointListsInstance( this.AccountInfo );
+				Lists ls = this.CreateSharePointLists( this.AccountInfo );
 				XmlNode field = ls.GetList( doclibName );
 				XmlDocument doc = new XmlDocument();
 				doc.LoadXml( field.OuterXml );

@@ -12,53 +12,14 @@ using TORVIDEX.SharePointPlugin.SPAccessLib.WSS3_Lists;
 namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 	/// <summary>選択中のツリーノードに属する情報を更新することができます
 	/// </summary>
-	public class SPAccessFileUplaoadAndUpdateService {
-		/// <summary>ログイン情報
-		/// </summary>
-		protected LoginAccountInformation AccountInfo {
-			get;
-			set;
-		}
-
+	public class SPAccessFileUplaoadAndUpdateService : AbstructSPAccessListsWebService {
 		/// <summary>SharePointリストの操作を行うオブジェクトを生成します。
 		/// </summary>
 		/// <param name="accountInfo">ログイン情報</param>
-		public SPAccessFileUplaoadAndUpdateService( LoginAccountInformation accountInfo ) {
+		public SPAccessFileUplaoadAndUpdateService( LoginAccountInformation accountInfo ) : base( accountInfo ) {
 			SPWriteLog.Instance.Debug( "Start" );
 			this.AccountInfo = accountInfo;
 			SPWriteLog.Instance.Debug( "End" );
-		}
-
-		/// <summary> SharePoint操作オブジェクトを作成する。
-		/// </summary>
-		/// <param name="accountInfo">SPサービスの認証情報</param>
-		/// <returns>SharePoint操作オブジェクト</returns>
-		protected Lists CreateSharePointLists( LoginAccountInformation accountInfo ) {
-			SPWriteLog.Instance.Debug( "Start" );
-			SPWriteLog.Instance.Trace( "accountInfo:" + ( accountInfo != null ? accountInfo.ToString() : "null" ) );
-			// The authentication method is validated once per account object before it is used to
-			// pick credentials.
-			if ( !accountInfo.isValidated ) {
-				CheckConnection.ValidateAuthMethod( accountInfo );
-			}
-			Lists lists = new Lists();
-
-			string baseURL = this.AccountInfo.SiteUrl;
-			lists.Url = baseURL + "/_vti_bin/lists.asmx";
-			// Default uses user name and password with PreAuthenticate; the online mode relies
-			// only on the cookie tied to the site URL.
-			if ( accountInfo.AuthMethod == LoginAccountInformation.AuthenticationMethod.Default ) {
-				string userName = this.AccountInfo.UserName;
-				string password = this.AccountInfo.Password;
-				lists.PreAuthenticate = true;
-				lists.Credentials = new NetworkCredential( userName, password );
-			} else if ( accountInfo.AuthMethod == LoginAccountInformation.AuthenticationMethod.ClaimBasedSPOnline ) {
-				lists.CookieContainer = new CookieContainer();
-				lists.CookieContainer.Add( new Uri( baseURL ), accountInfo.AuthenticatedCookie );
-			}
-			SPWriteLog.Instance.Trace( "ret:" + lists.ToString() );
-			SPWriteLog.Instance.Debug( "End" );
-			return lists;
 		}
 
 		/// <summary>
@@ -249,8 +210,8 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 			} catch ( WebException e ) {
 				SPWriteLog.Instance.Error( e );
 				int errNo = SPAccessLibException.WebException2ErroNo( e );
-				// 260 is the number WebException2ErroNo gives when the upload target already
-				// exists; it gets its own ErrNo.
+				// 260 is the number WebException2ErroNo gives for an HTTP 404 on the PUT; it gets
+				// its own ErrNo, whose message names the request size limit.
 				if ( errNo == 260 ) {
 					throw new SPAccessLibException( e.Message, SPAccessLibException.ErrNo.Error_FileUpload_AlreadyExists );
 				}

@@ -49,6 +49,24 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 		public const uint SOAP_SERVER_EXCEPTION_OVERWRITECHECKIN = 0x8107218E;
 
 		/// <summary>
+		/// The names the services throw with, mapped onto the codes above.
+		/// </summary>
+		public static class ErrNo
+		{
+			public const int Error = SPAC_ERROR_UNKNOWN;
+			public const int FilePathNone = SPAC_FILEPATH_NOTSET;
+			public const int Error_CheckIn = WSS3_ERROR_CHECKIN_FAILED;
+			public const int Error_FileUpload = SPAC_ERROR_FILEUPLOAD_FAILED;
+			// Thrown when the upload PUT gets a 404, not when the file exists already.
+			public const int Error_FileUpload_AlreadyExists = SPAC_ERROR_WEBNOTFOUND_FILEUPLOADING;
+			public const int Error_FileUpdate = SPAC_ERROR_UPDATELISTITEMS_FAILED;
+			public const int SPAccess_Error_SoapException = WSS3_ERROR_CHECKOUT_FAILED;
+			// 0x810200BF on check-in (a property value refused, e.g. a duplicate); the plug-in
+			// waits for 4105.
+			public const int SPAccess_Error_NotCheckOut = SPAC_ERROR_DUPLICATE;
+		}
+
+		/// <summary>
 		/// Returns HResult. The two-code constructors set it to the detail code, so it can differ
 		/// from SimpleErrorCode.
 		/// </summary>

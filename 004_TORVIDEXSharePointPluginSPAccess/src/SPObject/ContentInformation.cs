@@ -1,6 +1,5 @@
 namespace TORVIDEX.SharePointPlugin.SPAccessLib.SPObject
 {
-    using TORVIDEX.SharePointPlugin.SPStandardLib.Log;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -178,7 +177,7 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib.SPObject
             // XML Element: <z:row ows_Attachments="0" ows__CategoryInformation="&lt;p /&gt;&#xD;&#xA;" ows__CheckinComment="&lt;p /&gt;&#xD;&#xA;" ...(abbreviated).../>
             // ows_xxxxx=yyyyyy
             //  : xxxxx → Field Class / yyyyyy → Field Value
-            this.ID = SPObject.SPField.FieldInformation.GetFieldValueFromXmlNode(node: xn
+            this.ID = SPObject.SPField.FieldInformation.GetFieldValueFromXmlNode(xmlNode: xn
                                                                                , fieldName: "ows_ID");
 
             // ID must be read before every other field, because each value below is stripped of an
@@ -361,7 +360,7 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib.SPObject
             {
                 // Field definitions are looked up by this item's content type id. That is why
                 // ContentTypeId has to be filled above before this point.
-                List<SPObject.SPField.FieldInformation> tmpInfoList = doclibInfo.FindFieldInfoListFromID(contentTypeId: this.ContentTypeId);
+                List<SPObject.SPField.FieldInformation> tmpInfoList = doclibInfo.FindFieldInfoListFromID(contenttype_id: this.ContentTypeId);
                 // A new, empty list is created even when the lookup returns null. This way a given
                 // DocLibInformation always yields a non-null FieldInfoList.
                 this.FieldInfoList = new List<SPObject.SPField.FieldInformation>();
@@ -371,7 +370,7 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib.SPObject
                     foreach (SPObject.SPField.FieldInformation currentInfo in tmpInfoList)
                     {
                         // Make a clone copy.
-                        SPField.FieldInformation newInfo = new SPField.FieldInformation(fieldinfo: currentInfo);
+                        SPField.FieldInformation newInfo = new SPField.FieldInformation(fieldInfo: currentInfo);
                         // Clear field value and set later.
                         newInfo.FieldValue = string.Empty;
                         // The definitions are copied and their values cleared. Values left over

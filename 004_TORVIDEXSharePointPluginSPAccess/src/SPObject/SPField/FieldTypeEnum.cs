@@ -29,7 +29,12 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib.SPObject.SPField
         HTML = 15,
         Image = 16,
         Link = 17,
-        SummaryLinks = 18
+        SummaryLinks = 18,
+        // Names compared with FieldInformation.Type or written into control tags by the plug-in.
+        PlainText = 19,
+        TypeLookup = 20,
+        ContentType = 21,
+        Computed = 22
     };
 
     /// <summary>
