@@ -388,9 +388,9 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
             SPWriteLog.Instance.Info("Start");
             try
             {
-                // No request is passed; the new GUID comes back through
+                // An empty request is passed; the new GUID comes back through
                 // ControlCommandProcess.ResultParam.
-                bProcessResult = ControlCommandProcess.Execute(CommandType.CreateGuid, null);
+                bProcessResult = ControlCommandProcess.Execute(CommandType.CreateGuid, new RequestParam());
                 if (!bProcessResult)
                 {
                     throw new COT_CreateGIIDException();
@@ -593,9 +593,8 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
                 bProcessResult = ControlCommandProcess.Execute(CommandType.UploadFile, new RequestParam(id, uploadFileListPath, isFileDelete, hWindow));
                 if (!bProcessResult)
                 {
-                    // A missing GUID is reported as COT_GuidNotFoundException; this passes the
-                    // catch-all below because that exception is caught only by the more general
-                    // handler after logging, so it becomes COT_ExecuteException.
+                    // A missing GUID is reported as COT_GuidNotFoundException; it passes the
+                    // catch-all below unchanged, as in the other entry points.
                     CheckGuidNotFoundErrorCode(ControlCommandProcess.ResultParam);
                     throw new COT_ExecuteException();
                 }
@@ -603,6 +602,10 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
             catch (Win32Exception)
             {
                 throw new COT_Win32Exception();
+            }
+            catch (COT_GuidNotFoundException)
+            {
+                throw;
             }
             catch (Exception ex)
             {

@@ -475,10 +475,10 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ApplicationSetting
             //コピー先にコピーデータを登録
             FileUploadSetting copyDstFileUploadSetting =
                 (FileUploadSetting)DeepCopyByXmlSerializer(copySrcFileUploadSetting, typeof(FileUploadSetting));
-            // The source entry's password is still encrypted at this point. SetFileUploadSetting
-            // encrypts it again, so the copy ends up storing doubly encrypted text, which decrypts
-            // once to ciphertext.
+            // The source entry's password is still encrypted at this point. It is decrypted here
+            // because SetFileUploadSetting encrypts it again.
             copyDstFileUploadSetting.GUID = copyDestGuid;
+            copyDstFileUploadSetting.AccountInfo.Password = StringCrypto.DecryptString(copyDstFileUploadSetting.AccountInfo.Password);
             SetFileUploadSetting(copyDstFileUploadSetting);
 
 

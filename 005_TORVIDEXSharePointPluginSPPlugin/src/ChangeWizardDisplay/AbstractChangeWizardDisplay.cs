@@ -68,7 +68,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
                 }
 
                 // The content type field is skipped; its value is not shown as a metadata row.
-                if (info.Type == FieldType.ContentType.ToString())
+                if (info.FieldName == "ContentType")
                 {
                     continue;
                 }

@@ -622,8 +622,8 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
 
         protected override void UpdateButtonEnable(WizardType wizType)
         {
-            // When the wizard started on the Initialize page, this page sits in the middle and
-            // gets Back and Next. Otherwise it is the only page, and only Finish and Cancel are
+            // When the wizard started on the Login page (ShowSetting), this page sits in the middle
+            // and gets Back and Next. Otherwise it is the only page, and only Finish and Cancel are
             // shown.
             if (wizType == this.WizType)
             {
@@ -631,7 +631,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
 
                 Form.CommonButtonsAllDisabled();
 
-                if (Form.InitializeWizardPanelType == WizardType.Initialize)
+                if (Form.InitializeWizardPanelType == WizardType.Login)
                 {
                     Form.Button_Back.Enabled = true;
                     Form.Button_Next.Enabled = true;

@@ -68,7 +68,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.Command
         {
             SPWriteLog.Instance.Debug("Start");
 
-            if (requestParam.GUID == null)
+            if (requestParam.GUID == Guid.Empty)
             {
                 // チェック失敗。例外を返す
                 SPWriteLog.Instance.Trace("guid is null.");

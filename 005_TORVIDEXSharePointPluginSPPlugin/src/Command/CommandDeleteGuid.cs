@@ -1,4 +1,5 @@
 using TORVIDEX.SharePointPlugin.SPPlugin.ApplicationSetting;
+using TORVIDEX.SharePointPlugin.SPAccessLib;
 using TORVIDEX.SharePointPlugin.SPStandardLib;
 
 namespace TORVIDEX.SharePointPlugin.SPPlugin.Command

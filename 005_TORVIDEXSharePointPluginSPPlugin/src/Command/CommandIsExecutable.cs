@@ -1,5 +1,6 @@
 using TORVIDEX.SharePointPlugin.SPPlugin.FileUpload;
 using TORVIDEX.SharePointPlugin.SPPlugin.PluginException;
+using TORVIDEX.SharePointPlugin.SPAccessLib;
 using TORVIDEX.SharePointPlugin.SPStandardLib;
 
 namespace TORVIDEX.SharePointPlugin.SPPlugin.Command

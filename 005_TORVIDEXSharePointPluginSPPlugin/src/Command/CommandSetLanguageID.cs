@@ -1,3 +1,4 @@
+using TORVIDEX.SharePointPlugin.SPAccessLib;
 using TORVIDEX.SharePointPlugin.SPStandardLib;
 
 namespace TORVIDEX.SharePointPlugin.SPPlugin.Command

@@ -1,5 +1,6 @@
 using TORVIDEX.SharePointPlugin.SPPlugin.ApplicationSetting;
 using TORVIDEX.SharePointPlugin.SPPlugin.UI;
+using TORVIDEX.SharePointPlugin.SPAccessLib;
 using TORVIDEX.SharePointPlugin.SPStandardLib;
 
 namespace TORVIDEX.SharePointPlugin.SPPlugin.Command

@@ -1,6 +1,7 @@
 using TORVIDEX.SharePointPlugin.SPPlugin.FileUpload;
 using TORVIDEX.SharePointPlugin.SPPlugin.PluginException;
 using TORVIDEX.SharePointPlugin.SPPlugin.UI;
+using TORVIDEX.SharePointPlugin.SPAccessLib;
 using TORVIDEX.SharePointPlugin.SPStandardLib;
 
 namespace TORVIDEX.SharePointPlugin.SPPlugin.Command

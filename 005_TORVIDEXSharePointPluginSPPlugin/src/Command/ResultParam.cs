@@ -1,6 +1,7 @@
 using System;
 
 using TORVIDEX.SharePointPlugin.SPAccessLib.SPObject;
+using TORVIDEX.SharePointPlugin.SPAccessLib;
 using TORVIDEX.SharePointPlugin.SPStandardLib;
 
 

@@ -6,7 +6,9 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using static TORVIDEX.SharePointPlugin.SPAccessLib.SPObject.SPField;
+using TORVIDEX.SharePointPlugin.SPAccessLib.SPObject.SPField;
+using SPObject = TORVIDEX.SharePointPlugin.SPAccessLib.SPObject;
+using SPField = TORVIDEX.SharePointPlugin.SPAccessLib.SPObject.SPField;
 
 namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 {

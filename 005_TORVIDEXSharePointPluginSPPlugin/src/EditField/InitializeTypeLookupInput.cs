@@ -80,7 +80,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
                 // Unlike the display text, no newline is trimmed here. Each complete id/value pair
                 // becomes its own "id;#value" line after the type header.
                 var tagList = new List<string>(this.DocLibFieldInfo.FieldValue.Replace(";;#", "\r").Replace(";#", "\n").Replace("\r", ";;#").Split('\n'));
-                ((TextBox)ctrl).Tag = FieldType.TypeLookup.ToString() + "\r\n";
+                ((TextBox)ctrl).Tag = FieldType.Note.ToString() + "\r\n";
                 for (int i = 0; i < tagList.Count; i += 2)
                 {
                     if (i + 1 < tagList.Count)

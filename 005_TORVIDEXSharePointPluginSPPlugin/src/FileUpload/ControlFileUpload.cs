@@ -250,8 +250,10 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.FileUpload
                             ConfirmOverWriteDialogResultType ret = conflictdialog.ResultType;
                             if (ret == ConfirmOverWriteDialogResultType.Skip) //スキップ
                             {
-                                // The Skip branch advances progress itself and continues past the
-                                // finally block, so a skipped file adds no result row.
+                                // The Skip branch advances progress itself; the finally block still
+                                // adds its result row, marked as not uploaded.
+                                uploadResultInfo.ErrorMessage = SPControlException.ToErrorMessage(8205);
+                                uploadResultInfo.ErrorCode = 8205;
                                 int skipPer = totalFileCount * 100 / uploadFilePathList.Count;
                                 pd.Message = skipPer.ToString() + "/100%";
                                 pd.Value = totalFileCount++;
@@ -328,6 +330,12 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.FileUpload
                 }
                 finally
                 {
+                    // A file passed over after Cancel was not uploaded.
+                    if (isCancel)
+                    {
+                        uploadResultInfo.ErrorMessage = SPControlException.ToErrorMessage(8205);
+                        uploadResultInfo.ErrorCode = 8205;
+                    }
                     uploadResultInfoList.Add(uploadResultInfo);
                 }
 
@@ -433,7 +441,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.FileUpload
 
             // Existing files are checked in as a major version and new files with OVERWRITE.
             // Either way the supplied check-in comment is used.
-            SPCheckinType checkinType = isOverWrite ? SPCheckinType.MAJORVERSION : SPCheckinType.OVERWRITE;
+            SPCheckinType checkinType = isOverWrite ? SPCheckinType.MajorCheckIn : SPCheckinType.OverwriteCheckIn;
             try
             {
                 sPService.CheckInFile(uploadFilePath, fileUploadSetting.CheckinComment, checkinType);
@@ -554,11 +562,12 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.FileUpload
                     //選択時から送信ファイルを削除にチェック有りの場合、送信したファイルを削除する
                     if (IsFileDelete == true)
                     {
-                        foreach (String uploadFilePath in uploadFilePathList)
+                        // Only files that were sent (result 8192) are deleted.
+                        foreach (UploadResultInformation uploadResultInfo in uploadResultInfoList)
                         {
-                            if (File.Exists(uploadFilePath) == true)
+                            if (uploadResultInfo.ErrorCode == 8192 && File.Exists(uploadResultInfo.UploadFileFullPath) == true)
                             {
-                                File.Delete(uploadFilePath);
+                                File.Delete(uploadResultInfo.UploadFileFullPath);
                             }
                         }
                     }

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 
 using TORVIDEX.SharePointPlugin.SPAccessLib;
 using TORVIDEX.SharePointPlugin.SPAccessLib.SPObject;
+using SPField = TORVIDEX.SharePointPlugin.SPAccessLib.SPObject.SPField;
 using TORVIDEX.SharePointPlugin.SPPlugin.EditField;
 using TORVIDEX.SharePointPlugin.SPStandardLib;
 using TORVIDEX.UI;
