@@ -28,7 +28,7 @@ namespace BelriDor.ViewModels.Wizards
 
         public AddAccountWizard()
         {
-            _actionName = LanguageManager.Instance.GetTranslatedString("Save");
+            _actionName = LanguageManager.Instance.TranslatedString("Save");
             _accountSelectionPageViewModel = new AccountSelectionPageViewModel();
             SetPages(_accountSelectionPageViewModel);
             Navigate(_accountSelectionPageViewModel);

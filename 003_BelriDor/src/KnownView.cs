@@ -1,0 +1,12 @@
+namespace BelriDor
+{
+    /// <summary>
+    /// How a browser shows the items of a folder.
+    /// </summary>
+    public enum KnownView
+    {
+        Icons,
+        Details,
+        Preview
+    }
+}

@@ -1,0 +1,68 @@
+// Stand-in for the CefSharp WPF browser (legacy API): NOT the real library. Only the members that
+// BelridorApp uses: the request handler contract and the load event arguments.
+namespace CefSharp
+{
+    public interface IWebBrowser
+    {
+        string Address { get; }
+    }
+
+    public interface IRequest
+    {
+        string Url { get; }
+    }
+
+    public interface IRequestHandler
+    {
+        /// <summary>
+        /// Asked before each resource is loaded; true cancels the request.
+        /// </summary>
+        bool OnBeforeResourceLoad(IWebBrowser browserControl, IRequest request, bool isMainFrame);
+    }
+
+    public class Request : IRequest
+    {
+        public Request(string url)
+        {
+            Url = url;
+        }
+
+        public string Url { get; }
+    }
+
+    public class FrameLoadStartEventArgs : System.EventArgs
+    {
+        public FrameLoadStartEventArgs(string url)
+        {
+            Url = url;
+        }
+
+        public string Url { get; }
+    }
+
+    public class FrameLoadEndEventArgs : System.EventArgs
+    {
+        public FrameLoadEndEventArgs(string url, int httpStatusCode)
+        {
+            Url = url;
+            HttpStatusCode = httpStatusCode;
+        }
+
+        public string Url { get; }
+
+        public int HttpStatusCode { get; }
+    }
+
+    public class LoadErrorEventArgs : System.EventArgs
+    {
+        public LoadErrorEventArgs(string failedUrl, string errorText)
+        {
+            FailedUrl = failedUrl;
+            ErrorText = errorText;
+        }
+
+        public string FailedUrl { get; }
+
+        public string ErrorText { get; }
+    }
+}
