@@ -21,7 +21,6 @@ namespace BelriDor.Models
         /// <summary>
         /// MD5 of the parent path, indexed so the children of a folder can be found by one hash.
         /// </summary>
-        [BsonIndex]
         public string ParentItemId => CommonHelper.CalculateMd5Hash(CommonHelper.GetParent(FullName));
 
         /// <summary>
@@ -29,7 +28,6 @@ namespace BelriDor.Models
         /// on different accounts, and changing FullName changes the id.
         /// </summary>
         [BsonId]
-        [BsonIndex]
         public string ItemId => CommonHelper.CalculateMd5Hash(FullName);
 
         /// <summary>
@@ -70,7 +68,6 @@ namespace BelriDor.Models
         /// <summary>
         /// If `true`, then it is a folder
         /// </summary>
-        [BsonIndex]
         public bool IsDirectory { get; set; }
 
         /// <summary>

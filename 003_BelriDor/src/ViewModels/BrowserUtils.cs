@@ -9,7 +9,7 @@ namespace BelriDor.ViewModels
         /// Returns an already-completed task holding the given collection, built with
         /// TaskCompletionSource because .NET 4.0 has no Task.FromResult.
         /// </summary>
-        public static Task<Collection<BrowserItemViewModel>> FromResult(Collection<BrowserItemViewModel> result)
+        public static Task<Collection<BrowserItemViewModel>> FromResult(this Collection<BrowserItemViewModel> result)
         {
             var completionSource = new TaskCompletionSource<Collection<BrowserItemViewModel>>();
             completionSource.SetResult(result);

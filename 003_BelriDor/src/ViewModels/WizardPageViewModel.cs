@@ -4,8 +4,6 @@ using System.Windows;
 using System.Windows.Input;
 using BelriDor.Base;
 using BelriDor.Base.Misc;
-using BelriDor.Base.Settings;
-using BelriDor.Infrastructure.Serialization;
 using GalaSoft.MvvmLight;
 using LiteDB;
 using Newtonsoft.Json;

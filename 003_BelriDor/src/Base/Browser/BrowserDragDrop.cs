@@ -431,7 +431,7 @@ namespace BelriDor.Base.Browser
                         fev.ID = file;
                         fev.Name = file;
                         fev.IsDirectory = isDir;
-                        fev.Type = isDir ? StorageEntryType.DIRECTORY : StorageEntryType.FILE;
+                        fev.Type = isDir ? StorageEntryType.Folder : StorageEntryType.File;
 
                         vm = acc.ConnectionManager.ToFileEntryViewModel(fev);
                     }

@@ -67,7 +67,7 @@ namespace BelriDor.Base.Browser
             {
                 // A direct navigation drops all forward entries, then appends. For example,
                 // [A,B,C] at index 0 plus D gives [A,D] at index 1.
-                if (navType == NavigationType.Direct)
+                if (navType == NavigationType.Direct || navType == NavigationType.NewFolder)
                 {
                     var nextItem = GetNextItem();
                     if (nextItem != null)

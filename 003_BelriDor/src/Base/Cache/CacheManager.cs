@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
 using BelriDor.Models;
-using Omu.ValueInjecter;
 
 namespace BelriDor.Base.Cache
 {
@@ -16,8 +15,8 @@ namespace BelriDor.Base.Cache
 		public static event EventHandler<ItemUpdatedEventArgs> ItemUpdated;
 		private const double ContentOutDateTimeInMinues = 1.00d;
 		private readonly AccountBase _account;
-		private readonly LiteDB.LiteCollection<FileEntryBase> _cache;
-		private readonly LiteDB.LiteCollection<ContentLoadTime> _loadTimes;
+		private readonly LiteDB.ILiteCollection<FileEntryBase> _cache;
+		private readonly LiteDB.ILiteCollection<ContentLoadTime> _loadTimes;
 		private readonly object _syncLock = new object();
 
 		public CacheManager(AccountBase account)
@@ -25,6 +24,8 @@ namespace BelriDor.Base.Cache
 			_account = account;
 			_cache = Db.GetCacheDatabase(account.ID).GetCollection<FileEntryBase>("Content");
 			_loadTimes = Db.GetCacheDatabase(account.ID).GetCollection<ContentLoadTime>("ContentLoadTime");
+			_cache.EnsureIndex(c => c.ParentItemId);
+			_cache.EnsureIndex(c => c.IsDirectory);
 		}
 
 		public void Add(FileEntryBase parent, FileEntryBase item)
@@ -108,7 +109,7 @@ namespace BelriDor.Base.Cache
 				_cache.Delete(item.ItemId);
 				// Deletes every descendant by path prefix; the trailing slash keeps siblings such
 				// as "/a2" when removing "/a".
-				_cache.Delete(c => c.FullName.StartsWith(item.FullName + "/"));
+				_cache.DeleteMany(c => c.FullName.StartsWith(item.FullName + "/"));
 				OnItemRemoved(item);
 			}
 		}
@@ -132,10 +133,10 @@ namespace BelriDor.Base.Cache
 			lock (_syncLock)
 			{
 				var oldFullName = item.FullName;
-				_cache.Delete(c => c.ItemId == item.ItemId);
+				_cache.DeleteMany(c => c.ItemId == item.ItemId);
 				// Descendants are deleted under the old path and not reinserted, so a renamed
 				// folder's content must be loaded again.
-				_cache.Delete(c => c.FullName.StartsWith(item.FullName + "/"));
+				_cache.DeleteMany(c => c.FullName.StartsWith(item.FullName + "/"));
 				item.Name = fullFileName.GetName();
 				item.FullName = fullFileName;
 				_cache.Insert(item);
@@ -150,7 +151,7 @@ namespace BelriDor.Base.Cache
 				// Old children are deleted before insert so entries gone from the server
 				// disappear; duplicates are renamed before FullName is built so paths stay
 				// distinct.
-				_cache.Delete(c => c.ParentItemId == parent.ItemId);
+				_cache.DeleteMany(c => c.ParentItemId == parent.ItemId);
 				RenameDuplicateItemsIfExist(items);
 				foreach (var item in items)
 				{

@@ -14,7 +14,6 @@ namespace BelriDor.ViewModels.Browser
     using Settings;
     using Views.Controls;
     using System.Windows;
-    using static Base.Browsers.IconsViewModeBase;
 
     #endregion
 

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using BelriDor.Base;
 using BelriDor.Base.Transfers;
 using BelriDor.Models;
-using BelriDor.Properties;
 using BelriDor.ViewModels.Misc;
 using BelriDor.Views;
 using BelriDor.Views.Controls;

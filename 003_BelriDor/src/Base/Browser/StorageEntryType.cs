@@ -1,0 +1,11 @@
+namespace BelriDor.Base.Browser
+{
+    public enum StorageEntryType
+    {
+        File,
+        Folder,
+        Root,
+        SpecialFolder,
+        SearchResults
+    }
+}
