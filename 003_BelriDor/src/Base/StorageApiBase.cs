@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using BelriDor.Base.Browser;
 using BelriDor.Base.Enums;
 using BelriDor.Models;
@@ -54,5 +56,46 @@ namespace BelriDor.Base
         /// Asked for files whose Size is -1 (unknown).
         /// </summary>
         public abstract long GetFileSize(FileEntryBase file);
+
+        #region Transfers
+
+        /// <summary>
+        /// The file's content, read from the start.
+        /// </summary>
+        public abstract Stream OpenRead(FileEntryBase file);
+
+        /// <summary>
+        /// Writes size bytes of content as the file name in folder and returns the new entry,
+        /// adding to properties.TransferredBytes as it writes (UploadUri and Tag are free for a
+        /// resumable upload). On a social account the folder may be a WallPostEntry: the file is
+        /// posted with its Message. Not supported by read-only storages.
+        /// </summary>
+        public virtual FileEntryBase Upload(Stream content, FileEntryBase folder, string name, long size, TransferProperties properties)
+        {
+            throw NotSupported("uploading");
+        }
+
+        /// <summary>
+        /// Copy by the storage itself into a folder of the same account; used as CopySupport allows.
+        /// </summary>
+        public virtual FileEntryBase Copy(FileEntryBase item, FileEntryBase folder)
+        {
+            throw NotSupported("copying");
+        }
+
+        /// <summary>
+        /// Move by the storage itself into a folder of the same account; used as MoveSupport allows.
+        /// </summary>
+        public virtual FileEntryBase Move(FileEntryBase item, FileEntryBase folder)
+        {
+            throw NotSupported("moving");
+        }
+
+        private NotSupportedException NotSupported(string operation)
+        {
+            return new NotSupportedException($"{Account.ProviderDisplayName} does not support {operation}");
+        }
+
+        #endregion
     }
 }

@@ -86,7 +86,7 @@ namespace BelriDor.Base.Storage
 
         #region Methods
 
-        private FileEntryBase ToEntry(FileSystemInfo info)
+        internal FileEntryBase ToEntry(FileSystemInfo info)
         {
             var entry = Account.Api.CreateFileEntry();
             entry.ID = info.FullName;

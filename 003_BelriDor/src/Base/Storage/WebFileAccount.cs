@@ -1,3 +1,4 @@
+using System.IO;
 using System.Net;
 using BelriDor.Models;
 
@@ -46,6 +47,14 @@ namespace BelriDor.Base.Storage
             {
                 return response.ContentLength;
             }
+        }
+
+        /// <summary>
+        /// Body of a GET of DownloadUrl; closing it releases the response.
+        /// </summary>
+        public override Stream OpenRead(FileEntryBase file)
+        {
+            return WebRequest.Create(file.DownloadUrl).GetResponse().GetResponseStream();
         }
     }
 

@@ -201,22 +201,28 @@ namespace BelriDor.Base.Transfers
                         fileEntryBase.Size = _transfer.SourceAccount.TransferApi
                             .GetFileSize(fileEntryBase);
                     }
-                    // Runs on worker threads during discovery; TotalSize and FilesCount are
-                    // updated without a lock here.
-                    TotalSize += fileEntryBase.Size;
-                    FilesCount++;
+                    // Runs on worker threads during discovery, so the counts change under a lock.
+                    lock (_collections)
+                    {
+                        TotalSize += fileEntryBase.Size;
+                        FilesCount++;
+                    }
                 }
             }
             var collection = new TransferCollection(path, items);
 
-            _collections.Add(collection);
+            lock (_collections)
+            {
+                _collections.Add(collection);
+            }
 
             return collection;
         }
 
         private void BuildFoldersTree()
         {
-            foreach (var directory in _collections.SelectMany(c => c.Items).Where(c => c.IsDirectory))
+            // A copy: the listings queued here add collections while the loop runs.
+            foreach (var directory in _collections.SelectMany(c => c.Items).Where(c => c.IsDirectory).ToList())
             {
                 if (!_collections.Exists(c => c.Path == directory.FullName))
                 {
@@ -252,13 +258,13 @@ namespace BelriDor.Base.Transfers
             }
             var api = _transfer.SourceAccount.Api;
             // The selection counts as folders if any item is a directory, and the API must report
-            // exactly that support level for the matching transfer type.
+            // at least that support level for the matching transfer type.
             var transferSupport = _items.Any(c => c.IsDirectory)
                 ? TransferSupport.FileAndSubFolders
                 : TransferSupport.FileOnly;
 
-            var copyCondition = _transfer.Type == TransferType.Copy && api.CopySupport == transferSupport;
-            var moveCondition = _transfer.Type == TransferType.Move && api.MoveSupport == transferSupport;
+            var copyCondition = _transfer.Type == TransferType.Copy && api.CopySupport >= transferSupport;
+            var moveCondition = _transfer.Type == TransferType.Move && api.MoveSupport >= transferSupport;
             return copyCondition || moveCondition;
         }
 

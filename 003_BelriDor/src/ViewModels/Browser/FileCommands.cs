@@ -199,15 +199,16 @@ namespace BelriDor.ViewModels.Browser
 
         /// <summary>
         /// The clipboard is emptied before the transfer starts, so the same items are not pasted
-        /// twice. IsCutSelected is read after Clear().
+        /// twice. IsCutSelected is read before Clear(), which resets it.
         /// </summary>
         private void OnPaste()
         {
             var selectedItems = CopyPasteManager.Instance.GetObjects();
             if (selectedItems.Any())
             {
+                var isMove = CopyPasteManager.Instance.IsCutSelected;
                 CopyPasteManager.Instance.Clear();
-                TransferManager.StartNew(selectedItems, _browser.Content.CurrentFolder, CopyPasteManager.Instance.IsCutSelected);
+                TransferManager.StartNew(selectedItems, _browser.Content.CurrentFolder, isMove);
             }
         }
 
@@ -242,9 +243,9 @@ namespace BelriDor.ViewModels.Browser
             if (vm.SelectedItems != null)
             {
                 var accountId = _browser.Content.CurrentFolder.Account.ID;
-                // The whole upload is rejected if any picked item is on the same account and has
-                // the same parent path as the current folder.
-                if (vm.SelectedItems.Any(c => c.Account.ID == accountId && CommonHelper.GetParent(c.FullName) == CommonHelper.GetParent(_browser.Content.CurrentFolder.FullName)))
+                // The whole upload is rejected if any picked item is on the same account and
+                // already sits in the current folder.
+                if (vm.SelectedItems.Any(c => c.Account.ID == accountId && CommonHelper.GetParent(c.FullName) == _browser.Content.CurrentFolder.FullName))
                 {
                     CommonHelper.ShowErrorMessage("Please select another item(s)");
                     return;
