@@ -535,7 +535,7 @@ namespace BelriDor.ViewModels.Misc
         protected override void OnDialogWindowLoaded()
         {
             var ct = (SelectItemDialog)UserControl;
-            ct.Controls.Children.Add(new Browser(_mainBrowser));
+            ct.Controls.Children.Add(new Views.Controls.Browser(_mainBrowser));
         }
 
         private bool OnCanSelect()

@@ -4,6 +4,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Forms.VisualStyles;
 using NLog;
 using NLog.Fluent;
+using BelriDor.Base;
 using BelriDor.ViewModels;
 using BelriDor.ViewModels.Settings;
 using BelriDor.Views.Controls.Extent;
@@ -42,6 +43,20 @@ namespace BelriDor.Views.Controls
             // ActualWidth is the width after layout, so the value saved is the width the user
             // actually dragged to.
             SettingsViewModel.Instance.Browser.TreeViewWidth = TreeViewColumn.ActualWidth;
+        }
+
+        /// <summary>
+        /// An item gets the menu of the selection, the empty area that of the folder; both are
+        /// built anew on each opening, so they follow the selection and the folder.
+        /// </summary>
+        private void FilesListView_ContextMenuOpening(object sender, ContextMenuEventArgs e)
+        {
+            var viewModel = (BrowserViewModel)DataContext;
+            var items = ((DependencyObject)e.OriginalSource).FindParent<ListViewItem>() != null
+                ? viewModel.FileContextMenuItems
+                : viewModel.BrowserContextMenuItems;
+            FilesListView.ContextMenu.ItemsSource = items;
+            e.Handled = items == null;
         }
     }
 }

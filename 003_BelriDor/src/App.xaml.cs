@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows;
+using BelriDor.Base;
+using BelriDor.Base.Apps;
+using BelriDor.Base.Browser;
+using BelriDor.ViewModels.Settings;
+using BelriDor.Views;
+using NLog;
+using NLog.Config;
+using NLog.Targets;
+
+namespace BelriDor
+{
+    /// <summary>
+    /// The start of the client: logging, settings, accounts, apps and browser extensions, then the
+    /// main window; the settings are saved on exit.
+    /// </summary>
+    public partial class App
+    {
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            ConfigureLogging();
+
+            // The managers load on first use; they are used here so that everything is loaded
+            // before the first browser lists the accounts. The texts of LanguageManager are built
+            // in, so there is nothing to load for the language.
+            _ = SettingsViewModel.Instance;
+            _ = AccountsManager.Instance;
+            _ = AccountsManager.AccountTypes;
+            // Loads the apps of Apps\ together with their browser extensions.
+            _ = AppsManager.Instance;
+            LoadExtensions();
+
+            new MainWindow().Show();
+        }
+
+        protected override void OnExit(ExitEventArgs e)
+        {
+            SettingsViewModel.Instance.Save();
+            base.OnExit(e);
+        }
+
+        /// <summary>
+        /// One log file a day in DataFolder\logs; the target is named "main", the one error
+        /// reports attach.
+        /// </summary>
+        private static void ConfigureLogging()
+        {
+            var config = new LoggingConfiguration();
+            var main = new FileTarget("main")
+            {
+                FileName = Path.Combine(CommonHelper.DataFolder, "logs", "${shortdate}.log"),
+                Layout = "${longdate} ${level:uppercase=true} ${logger} ${message} ${exception:format=tostring}"
+            };
+            config.AddTarget(main);
+            config.AddRule(LogLevel.Info, LogLevel.Fatal, main);
+            LogManager.Configuration = config;
+        }
+
+        /// <summary>
+        /// The browser extensions of the assemblies beside the program.
+        /// </summary>
+        private static void LoadExtensions()
+        {
+            foreach (var file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
+            {
+                try
+                {
+                    ExtensionsManager.LoadAssembly(Assembly.Load(AssemblyName.GetAssemblyName(file)));
+                }
+                catch (BadImageFormatException)
+                {
+                    // A native library, not an assembly.
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace BelriDor.Views.Dialogs
+{
+    /// <summary>
+    /// The view of AboutDialogViewModel.
+    /// </summary>
+    public partial class AboutDialog
+    {
+        public AboutDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace BelriDor.Views.Dialogs
+{
+    /// <summary>
+    /// The view of OpenWithDialogViewModel.
+    /// </summary>
+    public partial class OpenWithDialog
+    {
+        public OpenWithDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace BelriDor.Views.Dialogs
+{
+    /// <summary>
+    /// The view of RemoveItemsViewModel.
+    /// </summary>
+    public partial class RemoveItemsDialog
+    {
+        public RemoveItemsDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace BelriDor.Views.Dialogs
+{
+    /// <summary>
+    /// The view of UploadFromUrlViewModel.
+    /// </summary>
+    public partial class UploadFromUrlDialog
+    {
+        public UploadFromUrlDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}

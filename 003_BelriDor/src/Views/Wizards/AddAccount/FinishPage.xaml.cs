@@ -1,0 +1,13 @@
+namespace BelriDor.Views.Wizards.AddAccount
+{
+    /// <summary>
+    /// The view of FinishPageViewModel.
+    /// </summary>
+    public partial class FinishPage
+    {
+        public FinishPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

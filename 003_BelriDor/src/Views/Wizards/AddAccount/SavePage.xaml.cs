@@ -1,0 +1,13 @@
+namespace BelriDor.Views.Wizards.AddAccount
+{
+    /// <summary>
+    /// The view of SavePageViewModel.
+    /// </summary>
+    public partial class SavePage
+    {
+        public SavePage()
+        {
+            InitializeComponent();
+        }
+    }
+}
