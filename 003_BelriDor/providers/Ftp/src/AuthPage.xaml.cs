@@ -1,0 +1,13 @@
+namespace BelriDor.Ftp
+{
+    /// <summary>
+    /// The view of AuthPageViewModel.
+    /// </summary>
+    public partial class AuthPage
+    {
+        public AuthPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
