@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using TORVIDEX.SharePointPlugin.SPAccessLib;
 using TORVIDEX.SharePointPlugin.SPAccessLib.SPObject;
@@ -11,23 +10,6 @@ using Xunit;
 
 namespace Enterprise.Tests.SharePoint
 {
-    /// <summary>Skipped while user32 cannot be called, as under plain Mono: the form's Load calls
-    /// BringToFrontAndActivate (user32/kernel32). A native stand-in that Mono finds enables it.</summary>
-    public sealed class NeedsUser32FactAttribute : FactAttribute
-    {
-        [DllImport("user32.dll")]
-        static extern IntPtr GetForegroundWindow();
-
-        public NeedsUser32FactAttribute()
-        {
-            try { GetForegroundWindow(); }
-            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
-            {
-                Skip = "user32/kernel32 missing: EditFieldForm.Load calls BringToFrontAndActivate.Execute";
-            }
-        }
-    }
-
     /// <summary>The plug-in's property dialog for the stand-in's "Report" content type, driven as a
     /// user would: find the open form, fill its inputs, press its buttons.</summary>
     public class EditFieldFormTests : IClassFixture<SharePointServerFixture>
@@ -41,7 +23,7 @@ namespace Enterprise.Tests.SharePoint
 
         static T Input<T>(Form form, string name) where T : Control => All(form).OfType<T>().First(c => c.Name == name);
 
-        [NeedsUser32Fact]
+        [Fact]
         public void LaysOutAnInputPerFieldRefusesAnEmptyRequiredFieldAndStoresTheValues()
         {
             var account = new LoginAccountInformation(site.SiteUrl, "alice", "alice-pass", "", LoginAccountInformation.AuthenticationMethod.NON);
