@@ -21,6 +21,19 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
     public class CPP_SPPlugin : ICPPPlugin
     {
         /// <summary>
+        /// Settings, log and .loc are loaded only by a COT object's first Connect. A Connect and
+        /// Disconnect pair loads them when no COT object is connected and changes nothing otherwise.
+        /// </summary>
+        public CPP_SPPlugin()
+        {
+            SPWriteLog.Instance.Debug("Start");
+            COT_SPPlugin cot = new COT_SPPlugin();
+            cot.Connect();
+            cot.Disconnect();
+            SPWriteLog.Instance.Debug("End");
+        }
+
+        /// <summary>
         /// Turns the error code 8195 into COT_GuidNotFoundException, so callers can tell an unknown
         /// id from a general failure. A null resultParam, or any other code, returns silently, and
         /// the caller then throws its own exception.

@@ -10,6 +10,7 @@ using Xunit;
 
 namespace Enterprise.Tests.SharePoint
 {
+    [Collection(PluginJobsTests.SharedState)]   // TorvidexLoc's locale and texts are process-wide
     public class AccessLibRulesTests
     {
         static XmlNode Node(string xml)
@@ -95,7 +96,7 @@ namespace Enterprise.Tests.SharePoint
 
                 TorvidexLoc.Instance.SetLocaleID(TorvidexLoc.GetStandardLCID(0x0411));
                 Assert.Equal("警告", TorvidexLoc.Instance.Loc("Warning"));
-                Assert.Equal("No setting", TorvidexLoc.Instance.Loc("No setting"));
+                Assert.Equal("Not in any file", TorvidexLoc.Instance.Loc("Not in any file"));
 
                 TorvidexLoc.Instance.SetLocaleID(TorvidexLoc.GetStandardLCID(0x0807)); // de-CH → 1031, empty cell
                 Assert.Equal("Warning", TorvidexLoc.Instance.Loc("Warning"));

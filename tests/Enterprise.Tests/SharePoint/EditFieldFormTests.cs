@@ -12,6 +12,7 @@ namespace Enterprise.Tests.SharePoint
 {
     /// <summary>The plug-in's property dialog for the stand-in's "Report" content type, driven as a
     /// user would: find the open form, fill its inputs, press its buttons.</summary>
+    [Collection(PluginJobsTests.SharedState)]
     public class EditFieldFormTests : IClassFixture<SharePointServerFixture>
     {
         readonly SharePointServerFixture site;
@@ -21,7 +22,7 @@ namespace Enterprise.Tests.SharePoint
         static IEnumerable<Control> All(Control parent) =>
             parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
-        static T Input<T>(Form form, string name) where T : Control => All(form).OfType<T>().First(c => c.Name == name);
+        internal static T Input<T>(Form form, string name) where T : Control => All(form).OfType<T>().First(c => c.Name == name);
 
         [Fact]
         public void LaysOutAnInputPerFieldRefusesAnEmptyRequiredFieldAndStoresTheValues()

@@ -9,6 +9,7 @@ using Xunit;
 
 namespace Enterprise.Tests.SharePoint
 {
+    [Collection(PluginJobsTests.SharedState)]
     public class PluginCommandTests
     {
         public PluginCommandTests()
