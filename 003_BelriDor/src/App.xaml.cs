@@ -7,6 +7,7 @@ using BelriDor.Base.Apps;
 using BelriDor.Base.Browser;
 using BelriDor.ViewModels.Settings;
 using BelriDor.Views;
+using CefSharp;
 using NLog;
 using NLog.Config;
 using NLog.Targets;
@@ -14,8 +15,8 @@ using NLog.Targets;
 namespace BelriDor
 {
     /// <summary>
-    /// The start of the client: logging, settings, accounts, apps and browser extensions, then the
-    /// main window; the settings are saved on exit.
+    /// The start of the client: logging, settings, the web browser, accounts, apps and browser
+    /// extensions, then the main window; the settings are saved on exit.
     /// </summary>
     public partial class App
     {
@@ -26,8 +27,8 @@ namespace BelriDor
 
             // The managers load on first use; they are used here so that everything is loaded
             // before the first browser lists the accounts. The texts of LanguageManager are built
-            // in, so there is nothing to load for the language.
-            _ = SettingsViewModel.Instance;
+            // in; the language setting goes to the web pages.
+            Cef.Initialize(new CefSettings { Locale = SettingsViewModel.Instance.Common.Language });
             _ = AccountsManager.Instance;
             _ = AccountsManager.AccountTypes;
             // Loads the apps of Apps\ together with their browser extensions.

@@ -69,17 +69,7 @@ namespace BelriDorService
                     body = reader.ReadToEnd();
                 }
 
-                JObject feedback;
-                try
-                {
-                    feedback = JObject.Parse(body);
-                }
-                catch (JsonReaderException e)
-                {
-                    Reply(context, 400, e.Message);
-                    return;
-                }
-
+                var feedback = JObject.Parse(body);
                 feedback["CreationDate"] = DateTime.UtcNow;
                 var line = feedback.ToString(Formatting.None);
                 File.AppendAllText(Path.Combine(_dataFolder, "feedback.jsonl"), line + "\n");

@@ -1,10 +1,30 @@
 // Stand-in for the CefSharp WPF browser (legacy API): NOT the real library. Only the members that
-// BelridorApp uses: the request handler contract and the load event arguments.
+// BelridorApp uses: the start (Cef.Initialize), the request handler contract and the load event arguments.
 namespace CefSharp
 {
     public interface IWebBrowser
     {
-        string Address { get; }
+    }
+
+    public class CefSettings
+    {
+        /// <summary>
+        /// Language the pages are asked in (Accept-Language).
+        /// </summary>
+        public string Locale { get; set; } = "en-US";
+    }
+
+    public static class Cef
+    {
+        internal static CefSettings Settings { get; private set; } = new CefSettings();
+
+        /// <summary>
+        /// Called once at start, before the first browser loads; the settings apply to every browser.
+        /// </summary>
+        public static void Initialize(CefSettings settings)
+        {
+            Settings = settings;
+        }
     }
 
     public interface IRequest

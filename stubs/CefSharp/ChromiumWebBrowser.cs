@@ -35,11 +35,6 @@ namespace CefSharp.Wpf
 
         public IRequestHandler RequestHandler { get; set; }
 
-        /// <summary>
-        /// The objects registered for the page's script, by name.
-        /// </summary>
-        public IReadOnlyDictionary<string, object> JsObjects => _jsObjects;
-
         public void RegisterJsObject(string name, object objectToBind, bool camelCaseJavascriptNames = true)
         {
             _jsObjects[name] = objectToBind;
@@ -84,6 +79,7 @@ namespace CefSharp.Wpf
 
                     var request = (HttpWebRequest)WebRequest.Create(url);
                     request.AllowAutoRedirect = false;
+                    request.Headers[HttpRequestHeader.AcceptLanguage] = Cef.Settings.Locale;
                     using (var response = GetResponse(request))
                     {
                         status = (int)response.StatusCode;

@@ -182,34 +182,9 @@ namespace SharePointServer
 		void GetListItems( XmlWriter w, XmlElement req )
 		{
 			XmlElement list = List( P( req, "listName" ) );
-			XmlElement options = PX( req, "queryOptions" ), query = PX( req, "query" );
-			string scope = Desc( options, "ViewAttributes" )?.GetAttribute( "Scope" ) ?? "";
-			string folder = ( Desc( options, "Folder" )?.InnerText ?? "" ).Trim();
-			string basePath = "";
-			if ( folder != "" ) {
-				XmlElement folderList = site.ResolveUrl( folder.Contains( "://" ) || folder.StartsWith( "/" ) ? folder : "/" + folder, out basePath );
-				if ( folderList != list ) { basePath = "\0"; }   // a folder outside this list: nothing matches
-			}
-			// No scope: the items directly in the folder. Recursive: the files at any depth (no
-			// folders). RecursiveAll: files and folders at any depth. FilesOnly: the files in it.
-			bool recursive = scope.StartsWith( "Recursive", StringComparison.OrdinalIgnoreCase );
-			bool withFolders = scope == "" || scope.Equals( "RecursiveAll", StringComparison.OrdinalIgnoreCase );
-			var rows = new List<List<KeyValuePair<string, string>>>();
-			foreach ( XmlElement item in site.Items( list ) ) {
-				string path = item.GetAttribute( "Path" );
-				bool inScope = recursive ? basePath == "" || path.StartsWith( basePath + "/", StringComparison.Ordinal ) : Site.Parent( path ) == basePath;
-				if ( !inScope || ( !withFolders && item.GetAttribute( "Type" ) == "1" ) ) { continue; }
-				var row = Row( list, item );
-				XmlElement where = Desc( query, "Where" );
-				if ( where == null || Match( where, row ) ) { rows.Add( row ); }
-			}
-			XmlElement order = Desc( Desc( query, "OrderBy" ), "FieldRef" );
-			if ( order != null ) {
-				string key = "ows_" + order.GetAttribute( "Name" );
-				rows.Sort( ( a, b ) => Compare( RowValue( a, key ), RowValue( b, key ) ) );
-				if ( string.Equals( order.GetAttribute( "Ascending" ), "FALSE", StringComparison.OrdinalIgnoreCase ) ) { rows.Reverse(); }
-			}
-			if ( int.TryParse( P( req, "rowLimit" ), out int limit ) && limit > 0 && rows.Count > limit ) { rows = rows.Take( limit ).ToList(); }
+			// Scope RecursiveAll: files and folders at any depth; otherwise the items at the library's root.
+			bool recursive = string.Equals( Desc( PX( req, "queryOptions" ), "ViewAttributes" )?.GetAttribute( "Scope" ), "RecursiveAll", StringComparison.OrdinalIgnoreCase );
+			var rows = site.Items( list ).Where( i => recursive || Site.Parent( i.GetAttribute( "Path" ) ) == "" ).Select( i => Row( list, i ) ).ToList();
 
 			w.WriteStartElement( "listitems", Ns );
 			w.WriteAttributeString( "xmlns", "s", null, "uuid:BDC6E3F0-6DA3-11d1-A2A3-00AA00C14882" );
@@ -287,44 +262,6 @@ namespace SharePointServer
 		}
 
 		string UserRef( string id ) => id + ";#" + site.UserName( id );
-
-		/// <summary>A row value without the "id;#" prefix (as the client reads it).</summary>
-		static string RowValue( List<KeyValuePair<string, string>> row, string key )
-		{
-			string v = row.FirstOrDefault( r => r.Key == key ).Value ?? "";
-			string pre = row[ 0 ].Value + ";#";
-			return v.StartsWith( pre, StringComparison.Ordinal ) ? v.Substring( pre.Length ) : v;
-		}
-
-		static int Compare( string a, string b ) =>
-			double.TryParse( a, NumberStyles.Float, CultureInfo.InvariantCulture, out double x ) && double.TryParse( b, NumberStyles.Float, CultureInfo.InvariantCulture, out double y )
-				? x.CompareTo( y ) : string.Compare( a, b, StringComparison.OrdinalIgnoreCase );
-
-		/// <summary>A small CAML Where: And, Or, Eq, Neq, Gt, Lt, Geq, Leq, Contains, BeginsWith, IsNull, IsNotNull.</summary>
-		static bool Match( XmlElement e, List<KeyValuePair<string, string>> row )
-		{
-			var kids = e.ChildNodes.OfType<XmlElement>().ToList();
-			switch ( e.LocalName ) {
-				case "Where": return kids.Count == 0 || Match( kids[ 0 ], row );
-				case "And": return kids.All( k => Match( k, row ) );
-				case "Or": return kids.Any( k => Match( k, row ) );
-			}
-			string v = RowValue( row, "ows_" + ( kids.FirstOrDefault( k => k.LocalName == "FieldRef" )?.GetAttribute( "Name" ) ?? "" ) );
-			string want = kids.FirstOrDefault( k => k.LocalName == "Value" )?.InnerText ?? "";
-			switch ( e.LocalName ) {
-				case "Eq": return Compare( v, want ) == 0;
-				case "Neq": return Compare( v, want ) != 0;
-				case "Gt": return Compare( v, want ) > 0;
-				case "Lt": return Compare( v, want ) < 0;
-				case "Geq": return Compare( v, want ) >= 0;
-				case "Leq": return Compare( v, want ) <= 0;
-				case "Contains": return v.IndexOf( want, StringComparison.OrdinalIgnoreCase ) >= 0;
-				case "BeginsWith": return v.StartsWith( want, StringComparison.OrdinalIgnoreCase );
-				case "IsNull": return v == "";
-				case "IsNotNull": return v != "";
-				default: throw new SoapFault( BadArgument, "Unsupported CAML element: " + e.LocalName );
-			}
-		}
 
 		void UpdateListItems( XmlWriter w, XmlElement req )
 		{

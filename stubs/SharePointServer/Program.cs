@@ -1,6 +1,6 @@
 // Stand-in for the SharePoint server parts that the access library (SPAccessLib) calls: it is NOT
 // the real product. A small HttpListener program that serves /_vti_bin/lists.asmx,
-// /_vti_bin/UserGroup.asmx, PUT and GET of library files, with Basic authentication, from the
+// /_vti_bin/UserGroup.asmx and PUT of library files, with Basic authentication, from the
 // site kept in a data folder (site.xml, state.xml and one folder per document library).
 // Usage: SharePointServer.exe <port> <dataFolder>
 using System;
@@ -72,8 +72,6 @@ namespace SharePointServer
 				Soap( ctx, body, DirectoryNs, ( op, p ) => UserGroupService.Run( site, user, op, p ) );
 			} else if ( req.HttpMethod == "PUT" ) {
 				Put( ctx, site, user, path, body );
-			} else if ( req.HttpMethod == "GET" ) {
-				Get( ctx, site, path );
 			} else {
 				Send( ctx, 405, "text/plain", "method not allowed" );
 			}
@@ -159,29 +157,6 @@ namespace SharePointServer
 			item.SetAttribute( "Modified", Site.Now() );
 			site.Save();
 			Send( ctx, created ? 201 : 200, "text/plain", created ? "201 CREATED" : "200 OK" );
-		}
-
-		/// <summary>GET of a library file returns its bytes; the site and folders give a short text listing.</summary>
-		static void Get( HttpListenerContext ctx, Site site, string path )
-		{
-			string[] segs = path.Trim( '/' ).Split( '/' );
-			XmlElement list = site.FindLibraryByFolder( segs[ 0 ] );
-			string rel = string.Join( "/", segs, 1, segs.Length - 1 );
-			if ( path.Trim( '/' ) == "" || path.StartsWith( "/_vti_bin/", StringComparison.OrdinalIgnoreCase ) ) {
-				var sb = new StringBuilder( "SharePoint stand-in site\n" );
-				foreach ( XmlElement l in site.Lists ) { sb.Append( l.GetAttribute( "Title" ) ).Append( '\n' ); }
-				Send( ctx, 200, "text/plain", sb.ToString() );
-			} else if ( list != null && !Array.Exists( segs, s => s == ".." ) && File.Exists( site.DiskPath( list, rel ) ) ) {
-				SendBytes( ctx, 200, "application/octet-stream", File.ReadAllBytes( site.DiskPath( list, rel ) ) );
-			} else if ( list != null && !Array.Exists( segs, s => s == ".." ) && Directory.Exists( site.DiskPath( list, rel ) ) ) {
-				var sb = new StringBuilder();
-				foreach ( XmlElement i in site.Items( list ) ) {
-					if ( Site.Parent( i.GetAttribute( "Path" ) ) == rel ) { sb.Append( i.GetAttribute( "Path" ) ).Append( '\n' ); }
-				}
-				Send( ctx, 200, "text/plain", sb.ToString() );
-			} else {
-				Send( ctx, 404, "text/plain", "404 NOT FOUND" );
-			}
 		}
 
 		static void Send( HttpListenerContext ctx, int status, string type, string text )

@@ -20,7 +20,6 @@ namespace SharePointServer
 				w.WriteStartElement( op, Ns );
 				switch ( op ) {
 					case "GetGroupCollectionFromSite":
-					case "GetGroupCollectionFromWeb":
 						w.WriteStartElement( "Groups", Ns );
 						foreach ( XmlElement g in site.Groups ) {
 							w.WriteStartElement( "Group", Ns );
@@ -41,8 +40,6 @@ namespace SharePointServer
 						WriteUsers( w, site.Users.Where( u => members.Contains( u.GetAttribute( "ID" ) ) ) );
 						break;
 					case "GetUserCollectionFromWeb":
-					case "GetUserCollectionFromSite":
-					case "GetAllUserCollectionFromWeb":
 						WriteUsers( w, site.Users );
 						break;
 					default:

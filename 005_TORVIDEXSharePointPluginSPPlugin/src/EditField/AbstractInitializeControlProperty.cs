@@ -32,6 +32,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 
         protected AbstractInitializeDefaultControlProperty(int maxWidth, Point location)
         {
+            SPWriteLog.Instance.Debug("Call");
             AnchorStyle = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             MaxWidth = maxWidth;
             TextBoxWidth = maxWidth;
@@ -40,6 +41,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 
         protected AbstractInitializeDefaultControlProperty(int maxWidth, Point location, FieldInformation fieldInfo) : this(maxWidth, location)
         {
+            SPWriteLog.Instance.Debug("Call");
             DocLibFieldInfo = fieldInfo;
         }
 
@@ -81,6 +83,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
         protected AbstractInitializeTypeChoiceInput(List<string> choicemenu_list, int maxWidth, Point location, FieldInformation fieldInfo, bool isFillInChoice)
             : base(maxWidth, location, fieldInfo)
         {
+            SPWriteLog.Instance.Debug("Call");
             ChoiceMenuList = choicemenu_list;
             IsFillInChoice = isFillInChoice;
             AddedControlCount = 0;

@@ -21,6 +21,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 
         protected AbstractCreateTypeInputForm(FieldInformation fieldInfo)
         {
+            SPWriteLog.Instance.Debug("Call");
             FieldInfo = fieldInfo;
         }
 
@@ -49,6 +50,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 
         protected int AddControl(Control control, InterfaceInitializeControlProperty init)
         {
+            SPWriteLog.Instance.Debug("Call");
             control.Font = ControlFont;
             control = init.ControlPropertyInitialize(control);
             InputPanel.Controls.Add(control);
@@ -60,6 +62,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
         /// </summary>
         protected int AddDisabledTextBox(int inputWidth)
         {
+            SPWriteLog.Instance.Debug("Call");
             TextBox textBox = new TextBox();
             int bottom = AddControl(textBox, new InitializeTextBoxControlProperty(inputWidth, Point.Empty, FieldInfo));
             textBox.Enabled = false;
@@ -69,18 +72,20 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 
     class CreateTypeTextInputForm : AbstractCreateTypeInputForm
     {
-        public CreateTypeTextInputForm(FieldInformation fieldInfo) : base(fieldInfo) { }
+        public CreateTypeTextInputForm(FieldInformation fieldInfo) : base(fieldInfo) { SPWriteLog.Instance.Debug("Call"); }
         protected override int CreateInputControls(int inputWidth)
         {
+            SPWriteLog.Instance.Debug("Call");
             return AddControl(new TextBox(), new InitializeTypeTextInput(inputWidth, Point.Empty, FieldInfo));
         }
     }
 
     class CreateTypeNoteInputForm : AbstractCreateTypeInputForm
     {
-        public CreateTypeNoteInputForm(FieldInformation fieldInfo) : base(fieldInfo) { }
+        public CreateTypeNoteInputForm(FieldInformation fieldInfo) : base(fieldInfo) { SPWriteLog.Instance.Debug("Call"); }
         protected override int CreateInputControls(int inputWidth)
         {
+            SPWriteLog.Instance.Debug("Call");
             return AddControl(new TextBox(), new InitializeTypeNoteInput(inputWidth, Point.Empty, FieldInfo));
         }
     }
@@ -90,9 +95,10 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
     /// </summary>
     class CreateTypeURLInputForm : AbstractCreateTypeInputForm
     {
-        public CreateTypeURLInputForm(FieldInformation fieldInfo) : base(fieldInfo) { }
+        public CreateTypeURLInputForm(FieldInformation fieldInfo) : base(fieldInfo) { SPWriteLog.Instance.Debug("Call"); }
         protected override int CreateInputControls(int inputWidth)
         {
+            SPWriteLog.Instance.Debug("Call");
             int bottom = AddControl(new TextBox(), new InitializeTypeURLInput(inputWidth, Point.Empty, FieldInfo, "URL"));
             return AddControl(new TextBox(), new InitializeTypeURLInput(inputWidth, new Point(0, bottom + 3), FieldInfo, "Description"));
         }
@@ -100,18 +106,20 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 
     class CreateTypeNumberInputForm : AbstractCreateTypeInputForm
     {
-        public CreateTypeNumberInputForm(FieldInformation fieldInfo) : base(fieldInfo) { }
+        public CreateTypeNumberInputForm(FieldInformation fieldInfo) : base(fieldInfo) { SPWriteLog.Instance.Debug("Call"); }
         protected override int CreateInputControls(int inputWidth)
         {
+            SPWriteLog.Instance.Debug("Call");
             return AddControl(new TextBox(), new InitializeTypeNumberInput(inputWidth, Point.Empty, FieldInfo));
         }
     }
 
     class CreateTypeBooleanInputForm : AbstractCreateTypeInputForm
     {
-        public CreateTypeBooleanInputForm(FieldInformation fieldInfo) : base(fieldInfo) { }
+        public CreateTypeBooleanInputForm(FieldInformation fieldInfo) : base(fieldInfo) { SPWriteLog.Instance.Debug("Call"); }
         protected override int CreateInputControls(int inputWidth)
         {
+            SPWriteLog.Instance.Debug("Call");
             return AddControl(new CheckBox(), new InitializeTypeBooleanInput(inputWidth, Point.Empty, FieldInfo));
         }
     }
@@ -121,18 +129,20 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
     /// </summary>
     class CreateTypeFileInputForm : AbstractCreateTypeInputForm
     {
-        public CreateTypeFileInputForm(FieldInformation fieldInfo) : base(fieldInfo) { }
+        public CreateTypeFileInputForm(FieldInformation fieldInfo) : base(fieldInfo) { SPWriteLog.Instance.Debug("Call"); }
         protected override int CreateInputControls(int inputWidth)
         {
+            SPWriteLog.Instance.Debug("Call");
             return AddDisabledTextBox(inputWidth);
         }
     }
 
     class CreateTypeCurrencyInputForm : AbstractCreateTypeInputForm
     {
-        public CreateTypeCurrencyInputForm(FieldInformation fieldInfo) : base(fieldInfo) { }
+        public CreateTypeCurrencyInputForm(FieldInformation fieldInfo) : base(fieldInfo) { SPWriteLog.Instance.Debug("Call"); }
         protected override int CreateInputControls(int inputWidth)
         {
+            SPWriteLog.Instance.Debug("Call");
             return AddControl(new TextBox(), new InitializeTypeCurrencyInput(inputWidth, Point.Empty, FieldInfo));
         }
     }
@@ -142,9 +152,10 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
     /// </summary>
     class CreateTypeCalculatedInputForm : AbstractCreateTypeInputForm
     {
-        public CreateTypeCalculatedInputForm(FieldInformation fieldInfo) : base(fieldInfo) { }
+        public CreateTypeCalculatedInputForm(FieldInformation fieldInfo) : base(fieldInfo) { SPWriteLog.Instance.Debug("Call"); }
         protected override int CreateInputControls(int inputWidth)
         {
+            SPWriteLog.Instance.Debug("Call");
             return AddDisabledTextBox(inputWidth);
         }
     }
@@ -155,9 +166,10 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
     /// </summary>
     class CreateTypeDateTimeInputForm : AbstractCreateTypeInputForm
     {
-        public CreateTypeDateTimeInputForm(FieldInformation fieldInfo) : base(fieldInfo) { }
+        public CreateTypeDateTimeInputForm(FieldInformation fieldInfo) : base(fieldInfo) { SPWriteLog.Instance.Debug("Call"); }
         protected override int CreateInputControls(int inputWidth)
         {
+            SPWriteLog.Instance.Debug("Call");
             DateTimePicker datePicker = new DateTimePicker();
             int bottom = AddControl(datePicker, new InitializeTypeDateTimeInput(DateTimePickerFormat.Short, Point.Empty, FieldInfo));
             if (((TypeDateTimeInfo)FieldInfo).Format == "DateTime")
@@ -175,9 +187,10 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
     class CreateTypeLookupInputForm : AbstractCreateTypeInputForm
     {
         public LoginAccountInformation AccountInfo { get; set; }
-        public CreateTypeLookupInputForm(FieldInformation fieldInfo) : base(fieldInfo) { }
+        public CreateTypeLookupInputForm(FieldInformation fieldInfo) : base(fieldInfo) { SPWriteLog.Instance.Debug("Call"); }
         protected override int CreateInputControls(int inputWidth)
         {
+            SPWriteLog.Instance.Debug("Call");
             return AddControl(new TextBox(), new InitializeTypeLookupInput(inputWidth, Point.Empty, FieldInfo));
         }
     }
@@ -189,9 +202,10 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
     class CreateTypeUserInputForm : AbstractCreateTypeInputForm
     {
         public LoginAccountInformation AccountInfo { get; set; }
-        public CreateTypeUserInputForm(FieldInformation fieldInfo) : base(fieldInfo) { }
+        public CreateTypeUserInputForm(FieldInformation fieldInfo) : base(fieldInfo) { SPWriteLog.Instance.Debug("Call"); }
         protected override int CreateInputControls(int inputWidth)
         {
+            SPWriteLog.Instance.Debug("Call");
             TextBox textBox = new TextBox();
             int bottom = AddControl(textBox, new InitializeTypeUserInput(inputWidth, Point.Empty, FieldInfo));
             if (((TypeUserInfo)FieldInfo).IsUnauthorized(AccountInfo))
@@ -213,9 +227,10 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
     class CreateTypeChoiceInputForm : AbstractCreateTypeInputForm
     {
         public ComboBox ContentTypeIDComboBox { get; private set; }
-        public CreateTypeChoiceInputForm(FieldInformation fieldInfo) : base(fieldInfo) { }
+        public CreateTypeChoiceInputForm(FieldInformation fieldInfo) : base(fieldInfo) { SPWriteLog.Instance.Debug("Call"); }
         protected override int CreateInputControls(int inputWidth)
         {
+            SPWriteLog.Instance.Debug("Call");
             TypeChoiceInfo choiceInfo = (TypeChoiceInfo)FieldInfo;
             bool isFillInChoice = (choiceInfo.FillInChoice == SPPluginDefine.TRUE);
             AbstractInitializeTypeChoiceInput init;
@@ -252,9 +267,10 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
     /// </summary>
     class CreateTypeUnknownInputForm : AbstractCreateTypeInputForm
     {
-        public CreateTypeUnknownInputForm(FieldInformation fieldInfo) : base(fieldInfo) { }
+        public CreateTypeUnknownInputForm(FieldInformation fieldInfo) : base(fieldInfo) { SPWriteLog.Instance.Debug("Call"); }
         protected override int CreateInputControls(int inputWidth)
         {
+            SPWriteLog.Instance.Debug("Call");
             return AddDisabledTextBox(inputWidth);
         }
     }

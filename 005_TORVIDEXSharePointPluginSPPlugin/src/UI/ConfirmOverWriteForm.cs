@@ -52,6 +52,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.UI
 
         public bool IsCheckBoxAllSameProcessChecked()
         {
+            SPWriteLog.Instance.Debug("Call");
             return this.CheckBox_AllSameProcess.Checked;
         }
 

@@ -74,6 +74,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.UI
 
         private void InitializeControlsText()
         {
+            SPWriteLog.Instance.Debug("Call");
             this.Text = TorvidexLoc.Instance.Loc("Save in Microsoft SharePoint");
             this.Button_Help.Text = TorvidexLoc.Instance.Loc("&Help");
             this.Button_Back.Text = TorvidexLoc.Instance.Loc("< &Back");

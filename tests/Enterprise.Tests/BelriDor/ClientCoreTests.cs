@@ -37,15 +37,6 @@ namespace Enterprise.Tests.BelriDor
     {
         readonly string temp = Path.Combine(Path.GetTempPath(), "belridor-" + Guid.NewGuid().ToString("N"));
 
-        static ClientCoreTests()
-        {
-            // The cache raises its events through GetInvocationList: they need a handler, as the browser gives.
-            CacheManager.ContentUpdated += (s, e) => { };
-            CacheManager.ItemAdded += (s, e) => { };
-            CacheManager.ItemRemoved += (s, e) => { };
-            CacheManager.ItemUpdated += (s, e) => { };
-        }
-
         public ClientCoreTests() { Directory.CreateDirectory(temp); }
 
         public void Dispose() { Directory.Delete(temp, true); }

@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using BelriDor.Base;
 using BelriDor.Base.ApiExtensions;
-using BelriDor.Base.Cache;
 using BelriDor.Base.Transfers;
 using BelriDor.Ftp;
 using BelriDor.Models;
@@ -20,34 +16,15 @@ namespace Enterprise.Tests.BelriDor
     /// one FTP account on it added to the AccountsManager (removed again at the end).</summary>
     public sealed class FtpServerFixture : IDisposable
     {
-        readonly Process server;
+        readonly StandInProcess server;
         public string Folder { get; } = Path.Combine(Path.GetTempPath(), "ftp-" + Guid.NewGuid().ToString("N"));
-        public int Port { get; }
+        public int Port => server.Port;
         public FtpAccount Account { get; }
 
         public FtpServerFixture()
         {
             Directory.CreateDirectory(Folder);
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"-m pyftpdlib -i 127.0.0.1 -p {Port} -d \"{Folder}\" -w -u user -P pass")
-            { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
-            server.OutputDataReceived += (s, e) => { };
-            server.ErrorDataReceived += (s, e) => { };
-            server.BeginOutputReadLine();
-            server.BeginErrorReadLine();
-            for (int i = 0; ; i++)
-            {
-                try { using (new TcpClient("127.0.0.1", Port)) { break; } }
-                catch (SocketException) when (i < 150 && !server.HasExited) { Thread.Sleep(100); }
-            }
-            // The cache raises its events through GetInvocationList: they need a handler, as the browser gives.
-            CacheManager.ContentUpdated += (s, e) => { };
-            CacheManager.ItemAdded += (s, e) => { };
-            CacheManager.ItemRemoved += (s, e) => { };
-            CacheManager.ItemUpdated += (s, e) => { };
+            server = new StandInProcess("/usr/bin/python3", port => $"-m pyftpdlib -i 127.0.0.1 -p {port} -d \"{Folder}\" -w -u user -P pass");
             Account = NewAccount("pass");
             AccountsManager.Instance.AddNewAccount(Account);
         }
@@ -58,8 +35,7 @@ namespace Enterprise.Tests.BelriDor
         public void Dispose()
         {
             AccountsManager.Instance.RemoveAccount(Account);
-            if (!server.HasExited) { server.Kill(); }
-            server.WaitForExit();
+            server.Dispose();
             Directory.Delete(Folder, true);
         }
     }

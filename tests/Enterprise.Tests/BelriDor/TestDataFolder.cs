@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using BelriDor.Base.Cache;
 
 namespace System.Runtime.CompilerServices
 {
@@ -26,6 +27,11 @@ namespace Enterprise.Tests.BelriDor
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Root);
             AppDomain.CurrentDomain.DomainUnload += (s, e) => { try { Directory.Delete(Root, true); } catch (IOException) { } };
+            // The cache raises its events through GetInvocationList: they need a handler, as the browser gives.
+            CacheManager.ContentUpdated += (s, e) => { };
+            CacheManager.ItemAdded += (s, e) => { };
+            CacheManager.ItemRemoved += (s, e) => { };
+            CacheManager.ItemUpdated += (s, e) => { };
         }
     }
 }

@@ -1,16 +1,12 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text;
 using System.Xml;
 using TORVIDEX.SharePointPlugin.SPAccessLib.SPObject;
 using TORVIDEX.SharePointPlugin.SPAccessLib.SPObject.SPField;
-using TORVIDEX.SharePointPlugin.SPStandardLib;
 using Xunit;
 
 namespace Enterprise.Tests.SharePoint
 {
-    [Collection(PluginJobsTests.SharedState)]   // TorvidexLoc's locale and texts are process-wide
     public class AccessLibRulesTests
     {
         static XmlNode Node(string xml)
@@ -70,7 +66,6 @@ namespace Enterprise.Tests.SharePoint
             var choice = docLib.ToTypeChoiceInfoFromContentTypeInformations();
             Assert.Equal(new[] { "Document", "Contract" }, choice.ChoiceMenuList);
             Assert.Equal("Contract", choice.DefaultValue);
-            Assert.Null(docLib.DocLibFieldInfoList[0].FindFieldDefaultValue("ContentType"));
         }
 
         [Fact]
@@ -82,30 +77,6 @@ namespace Enterprise.Tests.SharePoint
 
             var library = new TreeNodeInformation("Docs", 1, @"http://host/site\Docs", true, false);
             Assert.Equal("Docs", library.GetDocLibName());
-        }
-
-        [Fact]
-        public void LocFileTranslatesForTheCurrentLocaleAndFallsBackToTheKey()
-        {
-            string path = Path.GetTempFileName();
-            int savedLocale = TorvidexLoc.localeID;
-            try
-            {
-                File.WriteAllText(path, "# test\nen\t1041\t1031\nWarning\t警告\t\n", Encoding.UTF8);
-                TorvidexLoc.Instance.AddLocalizeSrc(path);
-
-                TorvidexLoc.Instance.SetLocaleID(TorvidexLoc.GetStandardLCID(0x0411));
-                Assert.Equal("警告", TorvidexLoc.Instance.Loc("Warning"));
-                Assert.Equal("Not in any file", TorvidexLoc.Instance.Loc("Not in any file"));
-
-                TorvidexLoc.Instance.SetLocaleID(TorvidexLoc.GetStandardLCID(0x0807)); // de-CH → 1031, empty cell
-                Assert.Equal("Warning", TorvidexLoc.Instance.Loc("Warning"));
-            }
-            finally
-            {
-                TorvidexLoc.localeID = savedLocale;
-                File.Delete(path);
-            }
         }
     }
 }

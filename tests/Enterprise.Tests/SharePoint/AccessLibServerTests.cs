@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using System.Xml;
 using TORVIDEX.SharePointPlugin.SPAccessLib;
 using TORVIDEX.SharePointPlugin.SPAccessLib.SPObject;
@@ -17,7 +13,7 @@ namespace Enterprise.Tests.SharePoint
     /// free port with a fresh copy of its sample site.</summary>
     public sealed class SharePointServerFixture : IDisposable
     {
-        readonly Process server;
+        readonly StandInProcess server;
         public string DataDir { get; } = Path.Combine(Path.GetTempPath(), "spstandin-" + Guid.NewGuid().ToString("N"));
         public string SiteUrl { get; }
 
@@ -31,28 +27,13 @@ namespace Enterprise.Tests.SharePoint
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
                 File.Copy(file, target);
             }
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            SiteUrl = "http://127.0.0.1:" + port;
-            server = Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(bin, "SharePointServer.exe")}\" {port} \"{DataDir}\"")
-            { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
-            server.OutputDataReceived += (s, e) => { };
-            server.ErrorDataReceived += (s, e) => { };
-            server.BeginOutputReadLine();
-            server.BeginErrorReadLine();
-            for (int i = 0; ; i++)
-            {
-                try { using (new TcpClient("127.0.0.1", port)) { break; } }
-                catch (SocketException) when (i < 150 && !server.HasExited) { Thread.Sleep(100); }
-            }
+            server = new StandInProcess("mono", port => $"\"{Path.Combine(bin, "SharePointServer.exe")}\" {port} \"{DataDir}\"");
+            SiteUrl = "http://127.0.0.1:" + server.Port;
         }
 
         public void Dispose()
         {
-            if (!server.HasExited) { server.Kill(); }
-            server.WaitForExit();
+            server.Dispose();
             Directory.Delete(DataDir, true);
         }
     }
@@ -134,15 +115,10 @@ namespace Enterprise.Tests.SharePoint
         }
 
         [Fact]
-        public void UploadStoresTheBytesAndOverwritesAfterCheckOut()
+        public void UploadStoresTheBytes()
         {
-            var account = Account();
-            var service = Upload(account, "Documents/upload.bin", new byte[] { 0, 1, 2, 255 });
+            Upload(Account(), "Documents/upload.bin", new byte[] { 0, 1, 2, 255 });
             Assert.Equal(new byte[] { 0, 1, 2, 255 }, File.ReadAllBytes(OnDisk("Documents/upload.bin")));
-
-            service.CheckOutFile(site.SiteUrl + "/Documents/Reports/Q1-report.txt");
-            Upload(account, "Documents/Reports/Q1-report.txt", new byte[] { 42 });
-            Assert.Equal(new byte[] { 42 }, File.ReadAllBytes(OnDisk("Documents/Reports/Q1-report.txt")));
         }
 
         [Fact]

@@ -48,15 +48,7 @@ namespace BelriDor.Base.Apps
 
         protected override void OpenFiles(List<FileEntryBase> files)
         {
-            TabsControlManager.Instance.Open(CreateTab());
-        }
-
-        /// <summary>
-        /// The tab's view model; apps with their own page logic return a subclass.
-        /// </summary>
-        protected virtual WebAppViewModel CreateTab()
-        {
-            return new WebAppViewModel(this);
+            TabsControlManager.Instance.Open(new WebAppViewModel(this));
         }
     }
 }

@@ -126,7 +126,7 @@ namespace BelriDor.ViewModels.Browser
                 MenuItemFactory.Create(LanguageManager.Instance.Copy, browser.FileCommands.CopyCommand, FlatIcon.Get("ActionCopy")),
                 MenuItemFactory.Create(LanguageManager.Instance.Paste, browser.FileCommands.PasteCommand, FlatIcon.Get("ActionPaste")),
                 MenuItemFactory.Create(LanguageManager.Instance.Delete, browser.FileCommands.RemoveCommand, FlatIcon.Get("ActionDelete")),
-                MenuItemFactory.Create("Share", browser.FileCommands.ShareCommand, FlatIcon.Get("ShareIcon"), false)
+                MenuItemFactory.Create("Share", browser.FileCommands.ShareCommand, FlatIcon.Get("ShareIcon"))
             };
 
             items.AddRange(browser.Content.CurrentFolder.GetBrowserToolbarButtons(browser));

@@ -118,7 +118,11 @@ namespace BelriDor.ViewModels.Browser
             var inBrowserApp = app as InBrowserApp;
             if (inBrowserApp != null)
                 inBrowserApp.Browser = _browser;
-            var vm = new OpenFileDialogViewModel(app, files, _browser.Content.CurrentFolder.Model);
+            // Search results are no folder: the files' own folder is the one saved back to.
+            var folder = _browser.Content.CurrentFolder.Type == StorageEntryType.SearchResults
+                ? files[0].Account.ConnectionManager.GetItemByPath(CommonHelper.GetParent(files[0].FullName))
+                : _browser.Content.CurrentFolder.Model;
+            var vm = new OpenFileDialogViewModel(app, files, folder);
             var dialog = new Dialog(vm);
             // Show is modeless, so this returns while the file is still open.
             dialog.Show();

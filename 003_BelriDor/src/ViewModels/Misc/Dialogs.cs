@@ -611,7 +611,7 @@ namespace BelriDor.ViewModels.Misc
         public override object Icon => FlatIcon.Get("LinkIcon");
 
         /// <summary>
-        /// Runs on a worker thread. The file name comes from the text after the first '=' of
+        /// Runs on a worker thread. The file name comes from the filename parameter of
         /// Content-Disposition, otherwise the last path segment of the final response URI; an empty
         /// name leaves File null.
         /// </summary>
@@ -624,11 +624,11 @@ namespace BelriDor.ViewModels.Misc
                 request.Credentials = CredentialCache.DefaultCredentials;
 
                 var response = (HttpWebResponse)request.GetResponse();
-                var contentDispositionHeader = response.Headers["Content-Disposition"];
+                var contentDisposition = Regex.Match(response.Headers["Content-Disposition"] ?? "", "filename=\"?([^\";]+)", RegexOptions.IgnoreCase);
                 string fileName = null;
-                if (contentDispositionHeader != null)
+                if (contentDisposition.Success)
                 {
-                    fileName = contentDispositionHeader.Split(new[] { "=" }, StringSplitOptions.None)[1].Trim(new[] { '\"' });
+                    fileName = contentDisposition.Groups[1].Value;
                     _url = url;
                 }
                 else if (response.ResponseUri != null)

@@ -30,11 +30,9 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib.SPObject.SPField
         Image = 16,
         Link = 17,
         SummaryLinks = 18,
-        // Names compared with FieldInformation.Type or written into control tags by the plug-in.
+        // Names the plug-in compares with FieldInformation.Type.
         PlainText = 19,
-        TypeLookup = 20,
-        ContentType = 21,
-        Computed = 22
+        Computed = 20
     };
 
     /// <summary>
