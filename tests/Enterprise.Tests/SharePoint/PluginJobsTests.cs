@@ -12,6 +12,7 @@ using TORVIDEX.SharePointPlugin.SPAccessLib.SPObject;
 using TORVIDEX.SharePointPlugin.SPAccessLib.SPObject.SPField;
 using TORVIDEX.SharePointPlugin.SPPlugin;
 using TORVIDEX.SharePointPlugin.SPPlugin.ApplicationSetting;
+using TORVIDEX.SharePointPlugin.SPPlugin.Command;
 using TORVIDEX.SharePointPlugin.SPPlugin.FileUpload;
 using TORVIDEX.SharePointPlugin.SPPlugin.PluginException;
 using TORVIDEX.SharePointPlugin.SPPlugin.UI;
@@ -356,6 +357,17 @@ namespace Enterprise.Tests.SharePoint
             string url = null, user = null, password = null, domain = null;
             cpp.GetAccountInfo(id, ref url, ref user, ref password, ref domain);
             Assert.Equal("wrong-pass", password);
+        }
+
+        [Fact]
+        public void WrongPasswordEndsTheFolderSelectionInThePluginsErrorCode()
+        {
+            Guid id = UploadSetting("wrong-pass", "RPT-2024-100");
+            string folder = "unchanged";
+            var errors = Drive(() => Assert.Throws<CPP_ShowFolderSelectException>(() => cpp.ShowFolderSelectDialog(id, IntPtr.Zero, ref folder)));
+            Assert.Equal("Failed to authenticate Microsoft SharePoint site.", errors.Single().Split('/')[0].Trim());
+            Assert.Equal(257, ControlCommandProcess.ResultParam.ErrorCode);
+            Assert.Equal("unchanged", folder);
         }
     }
 }
