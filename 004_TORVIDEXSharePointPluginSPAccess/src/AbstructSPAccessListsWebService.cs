@@ -45,26 +45,9 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 		protected Lists CreateSharePointLists( LoginAccountInformation accountInfo ) {
 			SPWriteLog.Instance.Debug( "Start" );
 			SPWriteLog.Instance.Trace( "accountInfo:" + ( accountInfo != null ? accountInfo.ToString() : "null" ) );
-			// The authentication method is validated once per account object before it is used to
-			// pick credentials.
-			if ( !accountInfo.isValidated ) {
-				CheckConnection.ValidateAuthMethod( accountInfo );
-			}
 			Lists lists = new Lists();
-
-			string baseURL = this.AccountInfo.SiteUrl;
-			lists.Url = baseURL + "/_vti_bin/lists.asmx";
-			// Default uses user name and password with PreAuthenticate; the online mode relies
-			// only on the cookie tied to the site URL.
-			if ( accountInfo.AuthMethod == LoginAccountInformation.AuthenticationMethod.Default ) {
-				string userName = this.AccountInfo.UserName;
-				string password = this.AccountInfo.Password;
-				lists.PreAuthenticate = true;
-				lists.Credentials = new NetworkCredential( userName, password );
-			} else if ( accountInfo.AuthMethod == LoginAccountInformation.AuthenticationMethod.ClaimBasedSPOnline ) {
-				lists.CookieContainer = new CookieContainer();
-				lists.CookieContainer.Add( new Uri( baseURL ), accountInfo.AuthenticatedCookie );
-			}
+			lists.Url = this.AccountInfo.SiteUrl + "/_vti_bin/lists.asmx";
+			CheckConnection.SetAuthentication( lists, accountInfo );
 			SPWriteLog.Instance.Trace( "ret:" + lists.ToString() );
 			SPWriteLog.Instance.Debug( "End" );
 			return lists;

@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.Web.Services.Protocols;
 using TORVIDEX.SharePointPlugin.SPAccessLib.SPObject;
 using TORVIDEX.SharePointPlugin.SPAccessLib.WSS3_Lists;
 
@@ -7,6 +8,26 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 	/// <summary>Checks an account against its site before the services use it.
 	/// </summary>
 	public static class CheckConnection {
+		/// <summary>Gives a web-service client the account's credentials. The authentication method
+		/// is validated once per account object before it is used to pick credentials: Default uses
+		/// user name and password with PreAuthenticate; the online mode relies only on the cookie
+		/// tied to the site URL.
+		/// </summary>
+		/// <param name="service">Client of one of the site's web services</param>
+		/// <param name="accountInfo">Account of the site</param>
+		internal static void SetAuthentication( SoapHttpClientProtocol service, LoginAccountInformation accountInfo ) {
+			if ( !accountInfo.isValidated ) {
+				ValidateAuthMethod( accountInfo );
+			}
+			if ( accountInfo.AuthMethod == LoginAccountInformation.AuthenticationMethod.Default ) {
+				service.PreAuthenticate = true;
+				service.Credentials = new NetworkCredential( accountInfo.UserName, accountInfo.Password );
+			} else if ( accountInfo.AuthMethod == LoginAccountInformation.AuthenticationMethod.ClaimBasedSPOnline ) {
+				service.CookieContainer = new CookieContainer();
+				service.CookieContainer.Add( new Uri( accountInfo.SiteUrl ), accountInfo.AuthenticatedCookie );
+			}
+		}
+
 		/// <summary>Chooses the authentication method of an account and tries it. Accounts arriving
 		/// as NON (from the host) or Default are tried with user name and password; on success the
 		/// method is Default and isValidated is set.

@@ -68,18 +68,9 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib.SPObject {
 		/// given name in the reply.
 		/// </summary>
 		private XmlNodeList CallUserGroup( Func<UserGroup, XmlNode> call, string tagName ) {
-			if ( !this.AccountInfo.isValidated ) {
-				CheckConnection.ValidateAuthMethod( this.AccountInfo );
-			}
 			UserGroup userGroup = new UserGroup();
 			userGroup.Url = this.AccountInfo.SiteUrl + "/_vti_bin/UserGroup.asmx";
-			if ( this.AccountInfo.AuthMethod == LoginAccountInformation.AuthenticationMethod.Default ) {
-				userGroup.PreAuthenticate = true;
-				userGroup.Credentials = new NetworkCredential( this.AccountInfo.UserName, this.AccountInfo.Password );
-			} else if ( this.AccountInfo.AuthMethod == LoginAccountInformation.AuthenticationMethod.ClaimBasedSPOnline ) {
-				userGroup.CookieContainer = new CookieContainer();
-				userGroup.CookieContainer.Add( new Uri( this.AccountInfo.SiteUrl ), this.AccountInfo.AuthenticatedCookie );
-			}
+			CheckConnection.SetAuthentication( userGroup, this.AccountInfo );
 			try {
 				XmlNode reply = call( userGroup );
 				XmlDocument doc = new XmlDocument();
