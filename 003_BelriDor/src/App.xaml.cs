@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Windows;
 using BelriDor.Base;
 using BelriDor.Base.Apps;
@@ -66,17 +65,8 @@ namespace BelriDor
         /// </summary>
         private static void LoadExtensions()
         {
-            foreach (var file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
-            {
-                try
-                {
-                    ExtensionsManager.LoadAssembly(Assembly.Load(AssemblyName.GetAssemblyName(file)));
-                }
-                catch (BadImageFormatException)
-                {
-                    // A native library, not an assembly.
-                }
-            }
+            foreach (var assembly in CommonHelper.LoadAssemblies(AppDomain.CurrentDomain.BaseDirectory))
+                ExtensionsManager.LoadAssembly(assembly);
         }
     }
 }

@@ -149,17 +149,12 @@ namespace BelriDor.Base
         private static IEnumerable<Type> FindAccountTypes()
         {
             var types = new List<Type>();
-            foreach (var file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
+            foreach (var assembly in CommonHelper.LoadAssemblies(AppDomain.CurrentDomain.BaseDirectory))
             {
                 Type[] assemblyTypes;
                 try
                 {
-                    assemblyTypes = Assembly.Load(AssemblyName.GetAssemblyName(file)).GetTypes();
-                }
-                catch (BadImageFormatException)
-                {
-                    // A native library, not an assembly.
-                    continue;
+                    assemblyTypes = assembly.GetTypes();
                 }
                 catch (ReflectionTypeLoadException ex)
                 {

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
@@ -169,6 +171,28 @@ namespace BelriDor.Base
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// The assemblies (*.dll) of a folder; native libraries beside them are passed over.
+        /// </summary>
+        public static IEnumerable<Assembly> LoadAssemblies(string folder, SearchOption searchOption = SearchOption.TopDirectoryOnly)
+        {
+            foreach (var file in Directory.GetFiles(folder, "*.dll", searchOption))
+            {
+                Assembly assembly;
+                try
+                {
+                    assembly = Assembly.LoadFrom(file);
+                }
+                catch (BadImageFormatException)
+                {
+                    // A native library, not an assembly.
+                    continue;
+                }
+
+                yield return assembly;
+            }
         }
 
         public static Exception GetOriginalException(Exception ex)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using BelriDor.Base.Browser;
 using BelriDor.Models;
 using BelriDor.ViewModels.Settings;
@@ -24,19 +23,8 @@ namespace BelriDor.Base.Apps
             if (!Directory.Exists(folder))
                 return;
 
-            foreach (var file in Directory.GetFiles(folder, "*.dll", SearchOption.AllDirectories))
+            foreach (var assembly in CommonHelper.LoadAssemblies(folder, SearchOption.AllDirectories))
             {
-                Assembly assembly;
-                try
-                {
-                    assembly = Assembly.LoadFrom(file);
-                }
-                catch (BadImageFormatException)
-                {
-                    // A native library, not an assembly.
-                    continue;
-                }
-
                 _appTypes.AddRange(assembly.GetExportedTypes().Where(t => t.IsSubclassOf(typeof(AppBase)) && !t.IsAbstract));
                 ExtensionsManager.LoadAssembly(assembly);
             }
