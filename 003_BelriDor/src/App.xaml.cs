@@ -1,11 +1,16 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows;
 using BelriDor.Base;
 using BelriDor.Base.Apps;
 using BelriDor.Base.Browser;
+using BelriDor.ViewModels.Misc;
 using BelriDor.ViewModels.Settings;
 using BelriDor.Views;
+using BelriDor.Views.Dialogs;
 using CefSharp;
 using NLog;
 using NLog.Config;
@@ -27,7 +32,14 @@ namespace BelriDor
             // The managers load on first use; they are used here so that everything is loaded
             // before the first browser lists the accounts. The texts of LanguageManager are built
             // in; the language setting goes to the web pages.
-            Cef.Initialize(new CefSettings { Locale = SettingsViewModel.Instance.Common.Language });
+            var common = SettingsViewModel.Instance.Common;
+            var cefSettings = new CefSettings { Locale = common.Language };
+            if (common.ProxyEnabled)
+            {
+                WebRequest.DefaultWebProxy = new WebProxy(common.ProxyAddress, common.ProxyPort);
+                cefSettings.CefCommandLineArgs["proxy-server"] = $"{common.ProxyAddress}:{common.ProxyPort}";
+            }
+            Cef.Initialize(cefSettings);
             _ = AccountsManager.Instance;
             _ = AccountsManager.AccountTypes;
             // Loads the apps of Apps\ together with their browser extensions.
@@ -35,6 +47,26 @@ namespace BelriDor
             LoadExtensions();
 
             new MainWindow().Show();
+
+            if (common.CheckForUpdatesAtStartup)
+                Task.Factory.StartNew(CheckForUpdates);
+        }
+
+        /// <summary>
+        /// Offers the update when the service has a newer version than this one.
+        /// </summary>
+        private static void CheckForUpdates()
+        {
+            try
+            {
+                var update = BelriDorServiceClient.GetLastUpdate();
+                if (update != null && Version.Parse(update.Version) > Assembly.GetExecutingAssembly().GetName().Version)
+                    CommonHelper.Invoke(() => new Dialog(new UpdateWindowViewModel(update)).ShowDialog());
+            }
+            catch (Exception e)
+            {
+                LogManager.GetCurrentClassLogger().Warn(e, "Update check failed");
+            }
         }
 
         protected override void OnExit(ExitEventArgs e)

@@ -12,6 +12,12 @@ namespace CefSharp
         /// Language the pages are asked in (Accept-Language).
         /// </summary>
         public string Locale { get; set; } = "en-US";
+
+        /// <summary>
+        /// Switches of the browser; "proxy-server" (host:port) is the one this stand-in follows.
+        /// </summary>
+        public System.Collections.Generic.IDictionary<string, string> CefCommandLineArgs { get; } =
+            new System.Collections.Generic.Dictionary<string, string>();
     }
 
     public static class Cef

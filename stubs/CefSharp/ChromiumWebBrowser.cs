@@ -80,6 +80,8 @@ namespace CefSharp.Wpf
                     var request = (HttpWebRequest)WebRequest.Create(url);
                     request.AllowAutoRedirect = false;
                     request.Headers[HttpRequestHeader.AcceptLanguage] = Cef.Settings.Locale;
+                    if (Cef.Settings.CefCommandLineArgs.TryGetValue("proxy-server", out var proxy))
+                        request.Proxy = new WebProxy(proxy);
                     using (var response = GetResponse(request))
                     {
                         status = (int)response.StatusCode;

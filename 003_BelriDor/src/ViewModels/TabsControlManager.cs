@@ -5,7 +5,7 @@ using System.Windows.Input;
 using BelriDor.Base;
 using BelriDor.Base.Misc;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 
 namespace BelriDor.ViewModels
 {

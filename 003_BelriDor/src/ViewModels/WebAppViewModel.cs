@@ -8,7 +8,7 @@ using BelriDor.Base.Misc;
 using CefSharp;
 using CefSharp.Wpf;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 
 namespace BelriDor.ViewModels
 {

@@ -87,7 +87,7 @@ namespace BelriDor.ViewModels
         {
             get
             {
-                return new GalaSoft.MvvmLight.Command.RelayCommand<string>(OnFooterUrlClick);
+                return new GalaSoft.MvvmLight.CommandWpf.RelayCommand<string>(OnFooterUrlClick);
             }
         }
 

@@ -7,7 +7,7 @@ using BelriDor.Base.Misc;
 using BelriDor.Views.Controls;
 using BelriDor.Views.Dialogs;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 
 namespace BelriDor.ViewModels
 {

@@ -1,8 +1,12 @@
+using System;
 using System.ComponentModel;
+using System.Drawing;
 using System.Windows;
+using System.Windows.Forms;
 using BelriDor.ViewModels;
 using BelriDor.ViewModels.Misc;
 using BelriDor.ViewModels.Settings;
+using BelriDor.Views.Dialogs;
 
 namespace BelriDor.Views
 {
@@ -12,6 +16,8 @@ namespace BelriDor.Views
     public partial class MainWindow
     {
         private SettingsPageViewModel _settingsPage;
+
+        private NotifyIcon _trayIcon;
 
         public MainWindow()
         {
@@ -32,7 +38,33 @@ namespace BelriDor.Views
         protected override void OnClosing(CancelEventArgs e)
         {
             SettingsViewModel.Instance.Common.MainWindowIsMaximized = WindowState == WindowState.Maximized;
+            _trayIcon?.Dispose();
             base.OnClosing(e);
+        }
+
+        /// <summary>
+        /// With MinimizeToTray on, a minimized window leaves the task bar for a tray icon that
+        /// brings it back.
+        /// </summary>
+        protected override void OnStateChanged(EventArgs e)
+        {
+            base.OnStateChanged(e);
+            if (WindowState != WindowState.Minimized || !SettingsViewModel.Instance.Common.MinimizeToTray)
+                return;
+
+            if (_trayIcon == null)
+            {
+                _trayIcon = new NotifyIcon { Icon = SystemIcons.Application, Text = Title };
+                _trayIcon.Click += (sender, args) =>
+                {
+                    _trayIcon.Visible = false;
+                    Show();
+                    WindowState = WindowState.Normal;
+                    Activate();
+                };
+            }
+            Hide();
+            _trayIcon.Visible = true;
         }
 
         /// <summary>
@@ -41,6 +73,11 @@ namespace BelriDor.Views
         private void SettingsMenuItem_Click(object sender, RoutedEventArgs e)
         {
             TabsControlManager.Instance.Open(_settingsPage ?? (_settingsPage = new SettingsPageViewModel()));
+        }
+
+        private void AboutMenuItem_Click(object sender, RoutedEventArgs e)
+        {
+            new Dialog(new AboutDialogViewModel()).ShowDialog();
         }
     }
 }

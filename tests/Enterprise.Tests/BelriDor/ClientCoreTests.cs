@@ -189,6 +189,41 @@ namespace Enterprise.Tests.BelriDor
             Assert.Equal((2L, 8L, 8L), (transfer.FilesCount, transfer.TotalSize, transfer.TransferredBytes));
         }
 
+        /// <summary>Removes the file that stands in the way of the folder, then asks to retry.</summary>
+        sealed class RemoveAndRetryResolver : TransferResolver
+        {
+            public string InTheWay;
+
+            public override FileExistsAction ResolveFileExists(FileEntryBase file) => FileExistsAction.Skip;
+
+            public override NotEnoughSpaceAction ResolveNotEnoughSpace(FreeSpaceChecker checker, long additionalBytesNeeded) =>
+                NotEnoughSpaceAction.Cancel;
+
+            public override FolderCreationErrorAction ResolveFolderCreationError(FileEntryBase folder, Exception exception)
+            {
+                File.Delete(InTheWay);
+                return FolderCreationErrorAction.Retry;
+            }
+        }
+
+        [Fact]
+        public void TransferRetriesAFolderThatAFileKeptFromBeingCreated()
+        {
+            Write("src/tree/a.txt", "a");
+            Write("dst/tree", "a file in the way");
+            var disk = AccountsManager.Instance.LocalAccount;
+            var items = disk.ConnectionManager.GetFolderContent(Folder(disk, Local("src")));
+
+            var transfer = new Transfer(items, Folder(disk, Local("dst")), TransferType.Copy)
+            {
+                Resolver = new RemoveAndRetryResolver { InTheWay = Local("dst/tree") }
+            };
+            transfer.Start();
+
+            Assert.Equal(TransferState.Completed, transfer.State);
+            Assert.Equal("a", File.ReadAllText(Local("dst/tree/a.txt")));
+        }
+
         [Fact]
         public void WorkerWaitsForWorkQueuedWhileWaitingAndThrowsItsFailures()
         {

@@ -33,7 +33,7 @@ namespace BelriDor.Base.Cache
 			lock (_syncLock)
 			{
 				item.FullName = CommonHelper.PathCombine(parent.FullName, item.Name);
-				_cache.Insert(item);
+				_cache.Upsert(item);
 				OnItemAdded(item);
 			}
 		}

@@ -6,7 +6,7 @@ namespace BelriDor.ViewModels.Browser
     using System.Threading.Tasks;
     using System.Windows.Input;
     using GalaSoft.MvvmLight;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
     using BelriDor.Base;
     using BelriDor.Base.Browser;
     using System.Windows;

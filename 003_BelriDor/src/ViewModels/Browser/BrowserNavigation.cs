@@ -6,7 +6,7 @@ using System.Windows.Input;
 using BelriDor.Base;
 using BelriDor.Base.Browser;
 using BelriDor.Views.Dialogs;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using NLog;
 
 namespace BelriDor.ViewModels.Browser

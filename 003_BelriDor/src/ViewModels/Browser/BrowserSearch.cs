@@ -7,7 +7,7 @@ using BelriDor.Base.Browser;
 using BelriDor.ViewModels.Misc;
 using BelriDor.Views.Dialogs;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 
 namespace BelriDor.ViewModels.Browser
 {

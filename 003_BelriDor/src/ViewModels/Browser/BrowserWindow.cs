@@ -7,7 +7,7 @@ namespace BelriDor.ViewModels.Browser
     using System.Windows.Input;
 
     using GalaSoft.MvvmLight;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
 
     using Base;
     using Base.Apps;

@@ -12,7 +12,7 @@ using BelriDor.ViewModels.Share;
 using BelriDor.ViewModels.Wizards;
 using BelriDor.Views.Controls;
 using BelriDor.Views.Dialogs;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 
 namespace BelriDor.ViewModels.Browser
 {

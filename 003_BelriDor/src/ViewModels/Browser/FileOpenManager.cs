@@ -1,6 +1,6 @@
 namespace BelriDor.ViewModels.Browser
 {
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows.Input;

@@ -23,7 +23,7 @@ using BelriDor.ViewModels.Misc;
 using BelriDor.ViewModels.Settings;
 using BelriDor.Views.Controls;
 using BelriDor.Views.Dialogs;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using NLog;
 using NLog.Targets;
 using HorizontalAlignment = System.Windows.HorizontalAlignment;

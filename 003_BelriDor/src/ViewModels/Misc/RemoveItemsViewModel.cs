@@ -10,7 +10,7 @@ namespace BelriDor.ViewModels.Misc
     using System.Windows;
     using System.Windows.Input;
 
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
 
     using Base;
     using Base.Browser;

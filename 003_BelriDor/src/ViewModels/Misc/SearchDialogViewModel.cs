@@ -7,7 +7,7 @@ namespace BelriDor.ViewModels.Misc
     using System.Collections.Generic;
     using System.Windows.Input;
 
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
 
     using Base;
     using Views.Controls;

@@ -13,7 +13,7 @@ namespace BelriDor.ViewModels.Misc
     using System.Collections.Generic;
 
     using GalaSoft.MvvmLight;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
     using GalaSoft.MvvmLight.Messaging;
 
     using Base;

@@ -13,7 +13,7 @@ namespace BelriDor.ViewModels.Misc
     using System.Linq;
     using System.Collections.Generic;
 
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
 
     using Base;
     using Base.Browser;
@@ -81,6 +81,7 @@ namespace BelriDor.ViewModels.Misc
             item.DownloadUrl = _update.Url;
             item.Size = -1;
 
+            Directory.CreateDirectory(TempPath);
             var parent = AccountsManager.Instance.LocalAccount.ConnectionManager.GetItemByPath(CommonHelper.ConvertWindowsPathToUnixPath(TempPath), true);
             _transfer = new Transfer(new List<FileEntryBase> { item }, parent, TransferType.Copy);
             _transfer.ProgressUpdated += TransferOnProgressUpdated;

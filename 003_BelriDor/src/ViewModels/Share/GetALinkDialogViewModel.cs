@@ -5,7 +5,7 @@ using System.Windows.Input;
 using BelriDor.Base;
 using BelriDor.Models;
 using BelriDor.ViewModels.Misc;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Newtonsoft.Json.Linq;
 using NLog;
 using BelriDor.Views.Dialogs.Share;

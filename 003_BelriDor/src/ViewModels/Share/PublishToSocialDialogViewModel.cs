@@ -9,7 +9,7 @@ using BelriDor.Base.Transfers;
 using BelriDor.Models;
 using BelriDor.ViewModels.Misc;
 using BelriDor.Views.Dialogs.Share;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using NLog;
 
 namespace BelriDor.ViewModels.Share

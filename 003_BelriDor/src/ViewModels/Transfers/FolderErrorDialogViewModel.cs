@@ -9,7 +9,7 @@ namespace BelriDor.ViewModels.Transfers
     using BelriDor.Models;
     using BelriDor.ViewModels.Misc;
 
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
 
     using FolderCreationErrorAction = BelriDor.Base.Transfers.FolderCreationErrorAction;
 

@@ -12,7 +12,7 @@ namespace BelriDor.ViewModels.Transfers
     using BelriDor.Models;
     using BelriDor.Views.Dialogs.Transfers;
 
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
 
     #endregion
 

@@ -11,7 +11,7 @@ using BelriDor.ViewModels.Misc;
 using BelriDor.Views;
 using BelriDor.Views.Controls;
 using BelriDor.Views.Dialogs.Transfers;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System.Threading.Tasks;
 
 namespace BelriDor.ViewModels.Transfers

@@ -12,7 +12,7 @@ namespace BelriDor.ViewModels.Wizards.AddAccount
     using BelriDor.Base;
     using BelriDor.Base.ApiExtensions;
 
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
 
     #endregion
 

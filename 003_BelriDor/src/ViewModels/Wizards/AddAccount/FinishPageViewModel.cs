@@ -7,7 +7,7 @@ namespace BelriDor.ViewModels.Wizards.AddAccount
 
     using BelriDor.Base;
 
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
 
     #endregion
 

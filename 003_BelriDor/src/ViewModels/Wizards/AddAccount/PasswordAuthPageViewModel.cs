@@ -13,7 +13,7 @@ namespace BelriDor.ViewModels.Wizards.AddAccount
     using BelriDor.Base.Misc;
     using BelriDor.Miscellaneous;
 
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
 
     /// <summary>
     /// Username and password sign-in page. Any edit resets the connection state, so the credentials
