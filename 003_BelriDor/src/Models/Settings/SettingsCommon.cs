@@ -39,6 +39,11 @@ namespace BelriDor.Models.Settings
         public string ServiceUrl { get; set; } = "http://127.0.0.1:8095/";
 
         /// <summary>
+        /// Base address of the link shortener (the bitly v3 API), ending with "/".
+        /// </summary>
+        public string ShortenerUrl { get; set; } = "https://api-ssl.bitly.com/";
+
+        /// <summary>
         /// SMTP server that error reports are sent through.
         /// </summary>
         public string SmtpHost { get; set; } = "127.0.0.1";

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Input;
 using BelriDor.Base;
 using BelriDor.Models;
+using BelriDor.Models.Settings;
 using BelriDor.ViewModels.Misc;
 using GalaSoft.MvvmLight.CommandWpf;
 using Newtonsoft.Json.Linq;
@@ -70,7 +71,8 @@ namespace BelriDor.ViewModels.Share
         {
             try
             {
-                var client = new HttpClient(string.Format("https://api-ssl.bitly.com/v3/shorten?access_token={0}&longUrl={1}",
+                var client = new HttpClient(string.Format("{0}v3/shorten?access_token={1}&longUrl={2}",
+                    SettingsManager.Instance.GetSettings<SettingsCommon>().ShortenerUrl,
                     BitlyAccessToken, Uri.EscapeDataString(Url ?? string.Empty)), "GET");
                 // ResponseText is read from the response right after this call, so the call has to
                 // finish before parsing.
