@@ -91,6 +91,22 @@ namespace BelriDor.Base
             throw NotSupported("moving");
         }
 
+        /// <summary>
+        /// Writes the content to the storage's stream, counting the bytes written in
+        /// properties.TransferredBytes from 0.
+        /// </summary>
+        protected static void CopyContent(Stream content, Stream destination, TransferProperties properties)
+        {
+            properties.TransferredBytes = 0;
+            var buffer = new byte[81920];
+            int read;
+            while ((read = content.Read(buffer, 0, buffer.Length)) > 0)
+            {
+                destination.Write(buffer, 0, read);
+                properties.TransferredBytes += read;
+            }
+        }
+
         private NotSupportedException NotSupported(string operation)
         {
             return new NotSupportedException($"{Account.ProviderDisplayName} does not support {operation}");

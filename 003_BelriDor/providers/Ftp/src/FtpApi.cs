@@ -66,16 +66,9 @@ namespace BelriDor.Ftp
         {
             var path = CommonHelper.PathCombine(folder.ID, name);
             var request = CreateRequest(path, WebRequestMethods.Ftp.UploadFile);
-            properties.TransferredBytes = 0;
             using (var stream = request.GetRequestStream())
             {
-                var buffer = new byte[81920];
-                int read;
-                while ((read = content.Read(buffer, 0, buffer.Length)) > 0)
-                {
-                    stream.Write(buffer, 0, read);
-                    properties.TransferredBytes += read;
-                }
+                CopyContent(content, stream, properties);
             }
 
             request.GetResponse().Close();

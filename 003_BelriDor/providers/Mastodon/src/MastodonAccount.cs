@@ -13,11 +13,20 @@ namespace BelriDor.Mastodon
     [Note("Publish files as posts on a Mastodon instance")]
     public sealed class MastodonAccount : OAuthAccountBase
     {
+        #region Fields
+
+        /// <summary>
+        /// The InstanceUrl setting of BelriDor.Mastodon.dll.config, read once.
+        /// </summary>
+        private static readonly string DefaultInstanceUrl = ReadInstanceUrl();
+
+        #endregion
+
         #region Constructors
 
         public MastodonAccount()
         {
-            InstanceUrl = ReadInstanceUrl();
+            InstanceUrl = DefaultInstanceUrl;
             Api = new MastodonApi(this);
             ConnectionManager = new MastodonConnectionManager(this);
         }

@@ -109,18 +109,10 @@ namespace BelriDor.Mastodon
                 var head = Encoding.UTF8.GetBytes($"--{boundary}\r\nContent-Disposition: form-data; name=\"file\"; filename=\"{name}\"\r\n" +
                                                   $"Content-Type: {MimeTypes.MimeTypeMap.GetMimeType(CommonHelper.GetExtension(name))}\r\n\r\n");
                 var tail = Encoding.UTF8.GetBytes($"\r\n--{boundary}--\r\n");
-                properties.TransferredBytes = 0;
                 using (var stream = request.GetRequestStream())
                 {
                     stream.Write(head, 0, head.Length);
-                    var buffer = new byte[81920];
-                    int read;
-                    while ((read = content.Read(buffer, 0, buffer.Length)) > 0)
-                    {
-                        stream.Write(buffer, 0, read);
-                        properties.TransferredBytes += read;
-                    }
-
+                    CopyContent(content, stream, properties);
                     stream.Write(tail, 0, tail.Length);
                 }
             });

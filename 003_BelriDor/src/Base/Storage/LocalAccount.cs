@@ -51,16 +51,9 @@ namespace BelriDor.Base.Storage
         public override FileEntryBase Upload(Stream content, FileEntryBase folder, string name, long size, TransferProperties properties)
         {
             var path = Path.Combine(folder.ID, name);
-            properties.TransferredBytes = 0;
             using (var file = File.Create(path))
             {
-                var buffer = new byte[81920];
-                int read;
-                while ((read = content.Read(buffer, 0, buffer.Length)) > 0)
-                {
-                    file.Write(buffer, 0, read);
-                    properties.TransferredBytes += read;
-                }
+                CopyContent(content, file, properties);
             }
 
             return ((LocalConnectionManager)Account.ConnectionManager).ToEntry(new FileInfo(path));
