@@ -84,8 +84,9 @@ namespace BelriDor.ViewModels
             return Task<Collection<BrowserItemViewModel>>.Factory.StartNew(() =>
             {
                 // A new token source is made for each load, so StopLoading cancels only the most
-                // recent one.
-                _cancellationTokenSource = new CancellationTokenSource();
+                // recent one, and each load checks its own.
+                var cancellationTokenSource = new CancellationTokenSource();
+                _cancellationTokenSource = cancellationTokenSource;
                 IsBusy = true;
                 try
                 {
@@ -98,7 +99,7 @@ namespace BelriDor.ViewModels
                     IsBusy = false;
                     // Cancellation is checked only after the fetch has finished, turning a
                     // completed load into a cancelled task; the fetch itself is not interrupted.
-                    _cancellationTokenSource.Token.ThrowIfCancellationRequested();
+                    cancellationTokenSource.Token.ThrowIfCancellationRequested();
                 }
             });
         }

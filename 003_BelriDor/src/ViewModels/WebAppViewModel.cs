@@ -76,9 +76,14 @@ namespace BelriDor.ViewModels
                 var input = CommonHelper.ShowMessageAskYesNoCancel($"Do you want to save changes to {App.File.Name}?");
                 if (MessageBoxResult.Yes == input)
                 {
-                    // After Yes, closing continues and App.OnClose runs; Cancel or a dismissed
-                    // dialog stops the close without calling it.
+                    // After Yes, closing continues and App.OnClose runs once the save succeeded; a
+                    // failed save, Cancel or a dismissed dialog stops the close without calling it.
                     CommonHelper.Invoke(OnSave);
+                    if (IsFileModified)
+                    {
+                        args.Cancel = true;
+                        return;
+                    }
                 }
                 else if (MessageBoxResult.Cancel == input || MessageBoxResult.None == input)
                 {

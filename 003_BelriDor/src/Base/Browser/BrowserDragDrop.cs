@@ -33,6 +33,16 @@ namespace BelriDor.Base.Browser
                 typeof(BrowserDragDrop),
                 new PropertyMetadata(false));
 
+        /// <summary>
+        /// The instance whose handlers are attached to a browser, so that disabling removes them.
+        /// </summary>
+        private static readonly DependencyProperty InstanceProperty =
+            DependencyProperty.RegisterAttached(
+                "Instance",
+                typeof(BrowserDragDrop),
+                typeof(BrowserDragDrop),
+                new PropertyMetadata(null));
+
         private readonly Views.Controls.Browser _browser;
         private readonly UIElement _rootWindow;
 
@@ -122,8 +132,9 @@ namespace BelriDor.Base.Browser
             {
                 e.Effects = DragDropEffects.Move;
             }
-            else if (vm != null && !vm.IsDirectory)
+            else if (vm != null && !vm.IsDirectory && ((BrowserViewModel)browser.DataContext).Content.CurrentFolder?.CanTransferInto == true)
             {
+                // A drop onto a file goes into the current folder.
                 e.Effects = DragDropEffects.Move;
             }
             else
@@ -139,16 +150,17 @@ namespace BelriDor.Base.Browser
         {
             if ((bool)e.NewValue && e.NewValue != e.OldValue)
             {
-                // The new instance stays alive only through the handlers it attaches to the
-                // browser.
+                // The new instance is kept on the browser until drag and drop is disabled again.
                 var bd = new BrowserDragDrop(dependencyObject as Views.Controls.Browser);
                 bd.SetHandlers();
+                dependencyObject.SetValue(InstanceProperty, bd);
             }
 
             if (!(bool)e.NewValue && e.NewValue != e.OldValue)
             {
-                var bd = new BrowserDragDrop(dependencyObject as Views.Controls.Browser);
-                bd.RemoveHandlers();
+                var bd = (BrowserDragDrop)dependencyObject.GetValue(InstanceProperty);
+                bd?.RemoveHandlers();
+                dependencyObject.ClearValue(InstanceProperty);
             }
         }
 

@@ -37,12 +37,13 @@ namespace BelriDor.Base.Storage
         }
 
         /// <summary>
-        /// Content-Length of a HEAD request; -1 when the server does not send it.
+        /// Content-Length of a HEAD request (the SIZE command for an ftp link); -1 when the server
+        /// does not send it.
         /// </summary>
         public override long GetFileSize(FileEntryBase file)
         {
             var request = WebRequest.Create(file.DownloadUrl);
-            request.Method = "HEAD";
+            request.Method = request is FtpWebRequest ? WebRequestMethods.Ftp.GetFileSize : "HEAD";
             using (var response = request.GetResponse())
             {
                 return response.ContentLength;

@@ -75,10 +75,10 @@ namespace BelriDor.Base.Transfers
                 // lock guards the list against state-change handlers.
                 TransferredBytes = _totalTransferredBytes + _activeFiles.Sum(c => c.TransferProperties.TransferredBytes);
             }
-            // With a TotalSize of 0 the float division yields NaN or infinity; infinity is clamped
-            // to 100 by the next check.
+            // With a TotalSize of 0 the float division yields NaN or infinity; both are clamped to
+            // 100 by the next check.
             Current = (TransferredBytes/(float) _transfer.TotalSize)*100;
-            if (Current > 100)
+            if (Current > 100 || float.IsNaN(Current))
             {
                 Current = 100;
             }
@@ -136,7 +136,10 @@ namespace BelriDor.Base.Transfers
             {
                 // Completed files add their full Size, which becomes the base that active partial
                 // bytes are added to.
-                _totalTransferredBytes += args.Item.Size;
+                lock (_syncLock)
+                {
+                    _totalTransferredBytes += args.Item.Size;
+                }
             }
             if (args.NewState == ItemTransferState.Completed)
             {

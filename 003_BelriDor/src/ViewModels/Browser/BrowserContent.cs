@@ -166,7 +166,7 @@ namespace BelriDor.ViewModels.Browser
 
             lock (_lock)
             {
-                if (CurrentFolder == null || CurrentFolder.FullName != args.FolderPath)
+                if (CurrentFolder == null || CurrentFolder.Model.AccountId != args.AccountId || CurrentFolder.FullName != args.FolderPath)
                     return;
                 handler(args);
                 // The tree refresh is posted to the UI thread after the handler has changed the

@@ -103,7 +103,8 @@ namespace BelriDor.ViewModels.Browser
             {
                 // Only account roots show a quota, so only they trigger the network refresh;
                 // bindings are raised again when it ends, even if it failed.
-                Task.Factory.StartNew(() => SelectedItem.Account.ConnectionManager.RefreshQuota())
+                var manager = SelectedItem.Account.ConnectionManager;
+                Task.Factory.StartNew(() => manager.RefreshQuota())
                     .ContinueWith((a) =>
                     {
                         CommonHelper.Invoke(RefreshBindings);

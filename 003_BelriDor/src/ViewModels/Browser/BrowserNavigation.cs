@@ -29,10 +29,10 @@ namespace BelriDor.ViewModels.Browser
         }
 
         /// <summary>
-        /// Reads the connection manager of the current folder's account on every access. It throws
-        /// if the current folder has no account.
+        /// Reads the connection manager of the current folder's account on every access; null if
+        /// the current folder has no account.
         /// </summary>
-        private ConnectionManagerBase Manager => _browser.Content.CurrentFolder.Account.ConnectionManager;
+        private ConnectionManagerBase Manager => _browser.Content.CurrentFolder.Account?.ConnectionManager;
 
         /// <summary>
         /// Each getter returns a new RelayCommand instance.
@@ -81,11 +81,15 @@ namespace BelriDor.ViewModels.Browser
         {
             OnStopNavigation();
 
+            // The folder is tracked from now until its load ends so that a later stop request can
+            // cancel it.
+            lock (_currentlyLoadingFolders)
+            {
+                _currentlyLoadingFolders.Add(folder);
+            }
+
             Task.Factory.StartNew(() =>
             {
-                // The folder is tracked while it loads so that a later stop request can cancel it.
-                _currentlyLoadingFolders.Add(folder);
-
                 try
                 {
                     _browser.Content.OpenFolder(folder, navType == NavigationType.Refresh);
@@ -106,7 +110,10 @@ namespace BelriDor.ViewModels.Browser
                 finally
                 {
                     // Removal runs on success, failure and cancellation alike.
-                    _currentlyLoadingFolders.Remove(folder);
+                    lock (_currentlyLoadingFolders)
+                    {
+                        _currentlyLoadingFolders.Remove(folder);
+                    }
                 }
             });
         }
@@ -202,10 +209,13 @@ namespace BelriDor.ViewModels.Browser
         {
             _browser.IsBusy = false;
             _browser.Content.CurrentFolder?.StopLoading();
-            _currentlyLoadingFolders.ForEach(c =>
+            lock (_currentlyLoadingFolders)
             {
-                c.StopLoading();
-            });
+                _currentlyLoadingFolders.ForEach(c =>
+                {
+                    c.StopLoading();
+                });
+            }
         }
     }
 }

@@ -620,41 +620,43 @@ namespace BelriDor.ViewModels.Misc
             File = null;
                 try
             {
-                var request = (HttpWebRequest)WebRequest.Create(url);
-                request.Credentials = CredentialCache.DefaultCredentials;
+                var request = WebRequest.Create(url);
 
-                var response = (HttpWebResponse)request.GetResponse();
-                var contentDisposition = Regex.Match(response.Headers["Content-Disposition"] ?? "", "filename=\"?([^\";]+)", RegexOptions.IgnoreCase);
-                string fileName = null;
-                if (contentDisposition.Success)
+                using (var response = request.GetResponse())
                 {
-                    fileName = contentDisposition.Groups[1].Value;
-                    _url = url;
-                }
-                else if (response.ResponseUri != null)
-                {
-                    var segments = response.ResponseUri.LocalPath.Split(Convert.ToChar("/"));
-                    fileName = segments[segments.Length - 1];
-                    _url = response.ResponseUri.OriginalString;
-                }
-                if (fileName != string.Empty)
-                {
-                    File = new BrowserItemViewModel
+                    var contentDisposition = Regex.Match(response.Headers["Content-Disposition"] ?? "", "filename=\"?([^\";]+)", RegexOptions.IgnoreCase);
+                    string fileName = null;
+                    if (contentDisposition.Success)
                     {
-                        Model = new DummyFileEntry
+                        fileName = contentDisposition.Groups[1].Value;
+                        _url = url;
+                    }
+                    else if (response.ResponseUri != null)
+                    {
+                        var segments = response.ResponseUri.LocalPath.Split(Convert.ToChar("/"));
+                        fileName = segments[segments.Length - 1];
+                        _url = response.ResponseUri.OriginalString;
+                    }
+                    if (fileName != string.Empty)
+                    {
+                        File = new BrowserItemViewModel
                         {
-                            Type = StorageEntryType.File,
-                            IsDirectory = false,
-                            Name = fileName,
-                            Size = response.ContentLength
-                        }
-                    };
+                            Model = new DummyFileEntry
+                            {
+                                Type = StorageEntryType.File,
+                                IsDirectory = false,
+                                Name = fileName,
+                                Size = response.ContentLength
+                            }
+                        };
+                    }
                 }
             }
             catch (WebException e)
             {
                 // Errors only show when no file was resolved, preferring the server's status text.
-                var message = ((HttpWebResponse)e.Response)?.StatusDescription;
+                var message = (e.Response as HttpWebResponse)?.StatusDescription;
+                e.Response?.Close();
                 if (File == null)
                     AlertMessage = message ?? e.Message;
             }

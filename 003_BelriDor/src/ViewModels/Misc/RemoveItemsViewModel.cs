@@ -150,7 +150,7 @@ namespace BelriDor.ViewModels.Misc
 
         private void ResetBrowsingHistoryIfNeeded(BrowserItemViewModel item)
         {
-            if (_browser.Navigation.NavigationHistory.History.Any(c => c.Model.AccountId == item.Model.AccountId && c.FullName.StartsWith(item.FullName))) {
+            if (_browser.Navigation.NavigationHistory.History.Any(c => c.Model.AccountId == item.Model.AccountId && (c.FullName == item.FullName || c.FullName.StartsWith(item.FullName + "/")))) {
                 _browser.Navigation.NavigationHistory.Reset();
             }
         }

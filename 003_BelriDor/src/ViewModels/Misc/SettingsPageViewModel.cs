@@ -159,7 +159,7 @@ namespace BelriDor.ViewModels.Misc
                 return;
             }
 
-            foreach (var file in Directory.GetFiles(cacheFolder)) {
+            foreach (var file in Directory.GetFiles(cacheFolder, "*", SearchOption.AllDirectories)) {
                 try {
                     File.Delete(file);
                 }

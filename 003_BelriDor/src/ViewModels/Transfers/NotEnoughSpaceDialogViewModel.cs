@@ -125,10 +125,14 @@ namespace BelriDor.ViewModels.Transfers
                         a =>
                             {
                                 _canRetry = true;
-                                // The dialog closes with Continue only when the amount needed is
-                                // exactly zero. Any other result keeps it open with the size text
-                                // updated.
-                                if (_additionalSpaceNeeded == 0)
+                                // A failed check is shown and keeps the dialog open. The dialog
+                                // closes with Continue only when the amount needed is exactly zero.
+                                // Any other result keeps it open with the size text updated.
+                                if (a.IsFaulted)
+                                {
+                                    CommonHelper.ShowErrorMessage(a.Exception.GetBaseException().Message);
+                                }
+                                else if (_additionalSpaceNeeded == 0)
                                 {
                                     SelectedAction = NotEnoughSpaceAction.Continue;
                                     Close(true);

@@ -195,9 +195,8 @@ namespace BelriDor.ViewModels.Transfers
                 return "--";
             }
 
-            // Quotes are added on every fold, so already quoted names are quoted again; one name
-            // comes back bare, with no quotes.
-            return ActiveFileNames.Aggregate((i, j) => string.Format("\"{0}\", \"{1}\"", i, j));
+            // Each name is quoted once, e.g. "a.txt", "b.txt".
+            return string.Join(", ", ActiveFileNames.Select(c => string.Format("\"{0}\"", c)));
         }
 
         private string GetDisplayState()

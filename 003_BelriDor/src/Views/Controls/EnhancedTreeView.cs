@@ -79,8 +79,9 @@ namespace BelriDor.Views.Controls
 			if (e.ChangedButton != MouseButton.Left) {
 				return;
 			}
-			// Clicks on the expander toggle only expand or collapse and never run the command.
-			if (e.OriginalSource is ToggleButton) {
+			// Clicks on the expander toggle, or on the glyph inside it, only expand or collapse and
+			// never run the command.
+			if (((DependencyObject)e.OriginalSource).FindParent<ToggleButton>() != null) {
 				return;
 			}
 			var item = ((DependencyObject)e.OriginalSource).FindParent<TreeViewItem>();
