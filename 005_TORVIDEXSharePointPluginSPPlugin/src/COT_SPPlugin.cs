@@ -45,7 +45,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
             LogEnable();
             SPWriteLog.Instance.Debug("Start");
 
-            COT_SPPlugin._reference_count++;
+            System.Threading.Interlocked.Increment(ref COT_SPPlugin._reference_count);
             SPWriteLog.Instance.Trace("ReferenceCount + 1:" + COT_SPPlugin._reference_count.ToString());
 
             SPWriteLog.Instance.Debug("End");
@@ -56,7 +56,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
         {
             SPWriteLog.Instance.Debug("Start");
 
-            COT_SPPlugin._reference_count--;
+            System.Threading.Interlocked.Decrement(ref COT_SPPlugin._reference_count);
             SPWriteLog.Instance.Trace("ReferenceCount - 1:" + COT_SPPlugin._reference_count.ToString());
             SPWriteLog.Instance.Trace("ConnectedCount:" + COT_SPPlugin._connected_count.ToString());
             // Saving only when no instance is left and at least one Connect is outstanding avoids
@@ -284,6 +284,8 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
             }
             catch (Exception ex)
             {
+                // A failed setup is not counted, so that the next Connect runs it again.
+                COT_SPPlugin._connected_count--;
                 SPWriteLog.Instance.Error( ex );
                 throw new COT_ConnectException();
             }

@@ -34,10 +34,11 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
                     if (null != regkey)
                     {
                         result = (string)(regkey.GetValue("InstallRoot"));
+                        regkey.Close();
                     }
                     // Appending the backslash lets callers add a file name directly, as
                     // HelpFileFullPath does.
-                    if (false == result.EndsWith("\\"))
+                    if (result != string.Empty && false == result.EndsWith("\\"))
                     {
                         result += "\\";
                     }
@@ -63,20 +64,18 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
                 result = result.Trim();
                 result = result.TrimEnd(new Char[] { '/' });
 
-                // The index is taken from the untrimmed input, so trailing spaces or a slash after
-                // ".aspx" prevent the page from being stripped.
-                int index = src_str.LastIndexOf(".aspx", System.StringComparison.OrdinalIgnoreCase);
+                // The index is taken from the trimmed input, so trailing spaces or a slash after
+                // ".aspx" still let the page be stripped.
+                int index = result.LastIndexOf(".aspx", System.StringComparison.OrdinalIgnoreCase);
 
                 if (0 < index)
                 {
-                    if (src_str.Length - ".aspx".Length == index)
+                    if (result.Length - ".aspx".Length == index)
                     {
-                        int lastIndexOfShrash = src_str.LastIndexOf('/');
-                        // When this branch runs, the result is cut from src_str, so the trimming
-                        // done above does not apply to it.
+                        int lastIndexOfShrash = result.LastIndexOf('/');
                         if (0 < lastIndexOfShrash)
                         {
-                            result = src_str.Substring(0, lastIndexOfShrash);
+                            result = result.Substring(0, lastIndexOfShrash);
                         }
                     }
                 }

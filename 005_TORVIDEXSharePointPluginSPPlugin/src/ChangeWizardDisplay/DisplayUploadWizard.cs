@@ -442,7 +442,10 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
                 return;
             }
 
-            treeview_doclibs.SelectedNode = treenode;
+            if (treenode != null)
+            {
+                treeview_doclibs.SelectedNode = treenode;
+            }
 
             SPWriteLog.Instance.Debug("End");
         }
@@ -505,7 +508,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
                     Form.ListView_FileList.Items.Clear();
 
                     // RootNode Clear
-                    Form.TreeView_Document.TopNode.Nodes.Clear();
+                    Form.TreeView_Document.Nodes[0].Nodes.Clear();
 
                     Form.ListView_FileList.Update();
                     Form.TreeView_Document.Update();
@@ -528,9 +531,8 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
 
                     UpdateWizardComponentBeforeChangeDisplay(WizardType.Upload);
 
-                    Form.Button_Next.Enabled = true;
-                    Form.Button_Back.Enabled = true;
-                    Form.Button_Cancel.Enabled = true;
+                    // The buttons of this page as it stands in the wizard: Back/Next or Finish.
+                    UpdateButtonEnable(WizardType.Upload);
 
 
                 }

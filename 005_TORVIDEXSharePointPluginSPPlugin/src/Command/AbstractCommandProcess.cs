@@ -46,6 +46,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.Command
 
             ErrorMessageForm form = new ErrorMessageForm(e);
             form.ShowDialog();
+            form.Dispose();
 
             SPWriteLog.Instance.Debug("End");
         }

@@ -40,6 +40,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.Command
             // what the user chose.
             SettingWizardForm form = new SettingWizardForm(guid, type);
             form.ShowDialog();
+            form.Dispose();
 
             // Only the Upload wizard returns a path. Other wizard types, or an empty path, leave
             // ResultParam empty.

@@ -572,6 +572,12 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 				// unlike the change handler.
 				selectContentTypeALlFieldInfoList = this.DocLibInfo.FindDefaultContentTypeFieldInfoList();
 			}
+			if (selectContentTypeALlFieldInfoList == null)
+			{
+				// Neither content type gives a field list, so there is nothing to reset.
+				SPWriteLog.Instance.Debug("End");
+				return;
+			}
 
 			//更新前のリストとして引数に指定しているのにFindSelectContentTypeFieldInfoListを使ってはいけない
 			//更新前の値を保持

@@ -38,7 +38,8 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 
                 if (fieldValue.Contains(','))
                 {
-                    var fv = fieldValue.Split(',');
+                    // The address ends at the first comma; the description may hold more commas.
+                    var fv = fieldValue.Split(new[] { ',' }, 2);
                     if (fv.Length == 1)
                     {
                         URL = fv[0];

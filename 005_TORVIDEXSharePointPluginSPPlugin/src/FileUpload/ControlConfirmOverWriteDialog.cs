@@ -105,6 +105,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.FileUpload
                 {
                     ResultType = ConfirmOverWriteDialogResultType.Cancel;
                 }
+                confirmOverWriteForm.Dispose();
             }
 
             SPWriteLog.Instance.Trace("IsAllOverWriteSelect:" + IsAllOverWriteSelect.ToString());

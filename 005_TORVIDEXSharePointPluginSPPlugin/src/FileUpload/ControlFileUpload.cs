@@ -406,6 +406,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.FileUpload
                 BringToFrontAndActivate.SetPluginClientWindowHandle();
 
                 DialogResult result = ei_form.ShowDialog();
+                ei_form.Dispose();
                 if (DialogResult.No == result)
                 {
                     throw new SPControlException(SPControlException.ToErrorMessage(8205), 8205);

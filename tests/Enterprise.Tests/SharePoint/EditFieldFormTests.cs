@@ -37,6 +37,9 @@ namespace Enterprise.Tests.SharePoint
             // As a stored setting brings it (ControlFileUpload copies the saved values in): the
             // content type row names the chosen type.
             fields.First(f => f.FieldName == "ContentType").FieldValue = "Report";
+            // A link whose description holds a comma.
+            fields.First(f => f.FieldName == "SourceLink").FieldValue = "http://127.0.0.1/spec, Q1,Q2";
+            string[] link = null;
 
             var layout = new Dictionary<string, string>();
             var boxes = new List<string>();   // message box text, with PageCount as stored then
@@ -57,6 +60,7 @@ namespace Enterprise.Tests.SharePoint
                 {
                     foreach (Control c in All(form).Where(c => c.Name != "" && !layout.ContainsKey(c.Name)))
                         layout[c.Name] = c.GetType().Name;
+                    link = All(form).Where(c => c.Name == "SourceLink").Select(c => c.Text).ToArray();
                     Input<TextBox>(form, "PageCount").Text = "42";
                     form.BeginInvoke((Action)(() => Input<Button>(form, "button_OK").PerformClick()));
                 }
@@ -81,9 +85,10 @@ namespace Enterprise.Tests.SharePoint
             // The empty required field is refused before anything is stored.
             Assert.Equal(new[] { "Data has not been input in field that requires input. / " }, boxes);
             Assert.Equal(DialogResult.OK, result);
-            // The user's login name gets its site ID.
-            Assert.Equal(new[] { "RPT-2024-009", "42", @"1;#spdemo\alice;#", "Engineering" },
-                new[] { Value("Reference"), Value("PageCount"), Value("Reviewer"), Value("Department") });
+            // The user's login name gets its site ID; the link keeps its address and description.
+            Assert.Equal(new[] { "http://127.0.0.1/spec", "Q1,Q2" }, link);
+            Assert.Equal(new[] { "RPT-2024-009", "42", @"1;#spdemo\alice;#", "Engineering", "http://127.0.0.1/spec, Q1,Q2" },
+                new[] { Value("Reference"), Value("PageCount"), Value("Reviewer"), Value("Department"), Value("SourceLink") });
         }
     }
 }

@@ -360,6 +360,26 @@ namespace Enterprise.Tests.SharePoint
         }
 
         [Fact]
+        public void FolderSelectionReadAgainWithF5FinishesOnTheChosenFolder()
+        {
+            Guid id = UploadSetting("alice-pass", "RPT-2024-101");
+            string folder = null;
+            var errors = Drive(() => Assert.Equal(COT_Status.S_OK, cpp.ShowFolderSelectDialog(id, IntPtr.Zero, ref folder)),
+                On<SettingWizardForm>(w =>
+                {
+                    if (!w.Panel_Upload.Visible || w.TreeView_Document.Nodes.Count == 0) return false;
+                    // F5 on the tree reads the libraries again; the page is the wizard's only one.
+                    typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(w.TreeView_Document, new object[] { new KeyEventArgs(Keys.F5) });
+                    TreeNode root = w.TreeView_Document.Nodes[0];
+                    w.TreeView_Document.SelectedNode = root.Nodes.Cast<TreeNode>().Single(n => n.Text == "Archive");
+                    return Press(w, "Button_Finish");
+                }));
+            Assert.Empty(errors);
+            Assert.Equal(site.SiteUrl + @"\Archive", folder);
+        }
+
+        [Fact]
         public void WrongPasswordEndsTheFolderSelectionInThePluginsErrorCode()
         {
             Guid id = UploadSetting("wrong-pass", "RPT-2024-100");

@@ -78,14 +78,14 @@ namespace TORVIDEX.UI.Util
 
             Control ancestor = null;
             // Only controls inside a Panel or GroupBox are repositioned here; their location is
-            // mirrored within the nearest such ancestor.
+            // mirrored within their own parent.
             if (IsContainerDescendant(ctrl, ref ancestor))
             {
                 // スプリットコンテナは除く
                 if (!(ctrl is SplitterPanel))
                 {
                     // SplitterPanel is skipped; its position is left as it is.
-                    ctrl.Location = CalculateRTL(ctrl.Location, ancestor.ClientSize, ctrl.Size);
+                    ctrl.Location = CalculateRTL(ctrl.Location, ctrl.Parent.ClientSize, ctrl.Size);
                 }
             }
 
