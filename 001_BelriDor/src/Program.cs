@@ -137,6 +137,9 @@ namespace BelriDor
                     return;
                 }
 
+                // The backup is removed only once the update is in place; a revert that fails
+                // leaves it beside the broken bin folder.
+                var isUpdated = false;
                 try
                 {
                     Directory.Delete(exePath + @"\bin", true);
@@ -149,6 +152,7 @@ namespace BelriDor
                     Info("Remove update.zip");
                     File.Delete(packagePath);
                     Info("Finish update");
+                    isUpdated = true;
                 }
                 catch (Exception ex)
                 {
@@ -162,7 +166,7 @@ namespace BelriDor
                 }
                 finally
                 {
-                    if (Directory.Exists(exePath + @"\~bin"))
+                    if (isUpdated && Directory.Exists(exePath + @"\~bin"))
                     {
                         Info("Remove backup folder");
                         Directory.Delete(exePath + @"\~bin", true);
