@@ -155,14 +155,15 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 				}
 
 				if ( this.AccountInfo.AuthMethod == LoginAccountInformation.AuthenticationMethod.Default ) {
-					FileStream fileStream = new FileStream( sourceFilePath, FileMode.Open, FileAccess.Read );
-					BinaryReader binaryReader = new BinaryReader( fileStream );
-					// The whole file is read into memory, and Convert.ToInt32 throws for files of
-					// 2 GB or more.
-					byte[] byteData = binaryReader.ReadBytes( Convert.ToInt32( fileStream.Length ) );
+					byte[] byteData;
+					using ( FileStream fileStream = new FileStream( sourceFilePath, FileMode.Open, FileAccess.Read ) ) {
+						BinaryReader binaryReader = new BinaryReader( fileStream );
+						// The whole file is read into memory, and Convert.ToInt32 throws for files of
+						// 2 GB or more; the file is closed either way.
+						byteData = binaryReader.ReadBytes( Convert.ToInt32( fileStream.Length ) );
 
-					binaryReader.Close();
-					fileStream.Close();
+						binaryReader.Close();
+					}
 
 					string userName = this.AccountInfo.UserName;
 					string password = this.AccountInfo.Password;
