@@ -185,11 +185,11 @@ namespace BelriDor
             else
                 WriteLine("{0} ||{1}|| {2}, {3}", DateTime.UtcNow.ToString("dd.MM.yyyy HH:mm:ss"), type, module, message);
         }
-        private static void WriteLine(string format, params string[] pa)
+        private static void WriteLine(string format, params string[] args)
         {
             try
             {
-                _log += (string.Format(format, pa) + Environment.NewLine);
+                _log += (string.Format(format, args) + Environment.NewLine);
             }
             catch { }
         }
