@@ -1,4 +1,4 @@
-// Example host of the SharePoint upload plug-in (005): does the host application's part and no
+// Example host of the SharePoint upload plug-in (SPPlugin): does the host application's part and no
 // more. It sets the install root the plug-in reads, creates the plug-in classes and calls one
 // entry point per verb on its command line, printing each return code and out-value. A failing
 // entry point throws; its HResult is the code a COM host would get.
