@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
+using BelriDor.Base.Storage;
 using BelriDor.Models;
 
 namespace BelriDor.Base.Cache
@@ -76,7 +77,7 @@ namespace BelriDor.Base.Cache
 		/// </summary>
 		public bool HasRecentContent(FileEntryBase folder)
 		{
-			if (folder.AccountId == 1000)
+			if (folder.AccountId == LocalAccount.LocalAccountId)
 			{
 				return false;
 			}

@@ -8,6 +8,7 @@ namespace BelriDor.ViewModels.Transfers
     using System.Windows.Input;
 
     using BelriDor.Base;
+    using BelriDor.Base.Storage;
     using BelriDor.Base.Transfers;
     using BelriDor.Models;
     using BelriDor.Views.Dialogs.Transfers;
@@ -44,9 +45,9 @@ namespace BelriDor.ViewModels.Transfers
             _checker = spaceChacker;
             _additionalSpaceNeeded = additionalSpaceNeeded;
             var account = AccountsManager.Instance.Get(folder.AccountId);
-            // For the account with ID 1000, the folder ID is treated as a local path, and the
+            // For the local account, the folder ID is treated as a local path, and the
             // drive name is shown instead of the account title.
-            if (account.ID == 1000)
+            if (account.ID == LocalAccount.LocalAccountId)
             {
                 var di = new DriveInfo(folder.ID);
                 _folderName = di.Name;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using BelriDor.Base;
+using BelriDor.Base.Storage;
 using BelriDor.Base.Transfers;
 using BelriDor.Models;
 using BelriDor.ViewModels.Misc;
@@ -26,7 +27,7 @@ namespace BelriDor.ViewModels.Transfers
         /// Account ID that marks the local machine; it decides whether the wording says upload,
         /// download, copy or move.
         /// </summary>
-        private const int LocalAccountId = 1000;
+        private const int LocalAccountId = LocalAccount.LocalAccountId;
 
         private readonly Transfer _transfer;
 
