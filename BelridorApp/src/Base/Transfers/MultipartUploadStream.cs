@@ -93,7 +93,7 @@ namespace BelriDor.Base.Transfers
         {
             var content = $"{name}: {value}{CaretReturn}";
             var contentBytes = content.ToByteArray();
-            _metadataStream.Write(content.ToByteArray(), 0, contentBytes.Length);
+            _metadataStream.Write(contentBytes, 0, contentBytes.Length);
 
         }
 

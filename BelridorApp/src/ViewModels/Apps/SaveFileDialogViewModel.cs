@@ -41,7 +41,7 @@ namespace BelriDor.ViewModels.Apps
             if (_secondsToWaitBeforeSave > 0)
             {
                 Status = "Please wait for the file update...";
-                System.Threading.Thread.Sleep((int)_secondsToWaitBeforeSave * 1000);
+                System.Threading.Thread.Sleep(_secondsToWaitBeforeSave * 1000);
             }
 
             // Closing during the wait cancels before anything is copied.

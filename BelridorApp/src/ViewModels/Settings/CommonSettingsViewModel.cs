@@ -62,8 +62,7 @@ namespace BelriDor.ViewModels.Settings
                     if (CommonHelper.IsWindows7() || CommonHelper.IsLowerThanWindows7())
                         return null;
 
-                    var color = AccentColorSet.ActiveSet["SystemAccent"];
-                    return color;
+                    return AccentColorSet.ActiveSet["SystemAccent"];
                 }
                 catch (Exception)
                 {

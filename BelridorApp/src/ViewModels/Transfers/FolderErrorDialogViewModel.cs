@@ -47,8 +47,7 @@ namespace BelriDor.ViewModels.Transfers
             Task.Factory.StartNew(
                 () =>
                     {
-                        var a = new MessageBoxDialogViewModel(this._exception.Message, MessageBoxButton.OK, MessageBoxImage.Error);
-                        this.ShowSubDialog(a);
+                        this.ShowSubDialog(new MessageBoxDialogViewModel(this._exception.Message, MessageBoxButton.OK, MessageBoxImage.Error));
                     });
         }
 
