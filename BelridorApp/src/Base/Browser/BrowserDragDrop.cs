@@ -91,8 +91,8 @@ namespace BelriDor.Base.Browser
         private void DragPositionCheckTimerOnTick(object sender, System.EventArgs eventArgs)
         {
             var mousePosition = System.Windows.Forms.Control.MousePosition;
-            var rp = _rootWindow.PointFromScreen(new Point(mousePosition.X, mousePosition.Y));
-            var element = _rootWindow.InputHitTest(rp);
+            var point = _rootWindow.PointFromScreen(new Point(mousePosition.X, mousePosition.Y));
+            var element = _rootWindow.InputHitTest(point);
             if (element == null)
             {
                 OnDragFinish();
@@ -151,15 +151,15 @@ namespace BelriDor.Base.Browser
             if ((bool)e.NewValue && e.NewValue != e.OldValue)
             {
                 // The new instance is kept on the browser until drag and drop is disabled again.
-                var bd = new BrowserDragDrop(dependencyObject as Views.Controls.Browser);
-                bd.SetHandlers();
-                dependencyObject.SetValue(InstanceProperty, bd);
+                var dragDrop = new BrowserDragDrop(dependencyObject as Views.Controls.Browser);
+                dragDrop.SetHandlers();
+                dependencyObject.SetValue(InstanceProperty, dragDrop);
             }
 
             if (!(bool)e.NewValue && e.NewValue != e.OldValue)
             {
-                var bd = (BrowserDragDrop)dependencyObject.GetValue(InstanceProperty);
-                bd?.RemoveHandlers();
+                var dragDrop = (BrowserDragDrop)dependencyObject.GetValue(InstanceProperty);
+                dragDrop?.RemoveHandlers();
                 dependencyObject.ClearValue(InstanceProperty);
             }
         }
@@ -436,16 +436,16 @@ namespace BelriDor.Base.Browser
                         var file = files.Single();
 
                         var isDir = System.IO.Directory.Exists(file);
-                        var acc = AccountsManager.Instance.LocalAccount;
+                        var localAccount = AccountsManager.Instance.LocalAccount;
                         // A single local path is wrapped as a local-account entry, so the preview
                         // can show it like a browser item.
-                        var fev = acc.Api.CreateFileEntry();
-                        fev.ID = file;
-                        fev.Name = file;
-                        fev.IsDirectory = isDir;
-                        fev.Type = isDir ? StorageEntryType.Folder : StorageEntryType.File;
+                        var entry = localAccount.Api.CreateFileEntry();
+                        entry.ID = file;
+                        entry.Name = file;
+                        entry.IsDirectory = isDir;
+                        entry.Type = isDir ? StorageEntryType.Folder : StorageEntryType.File;
 
-                        vm = acc.ConnectionManager.ToFileEntryViewModel(fev);
+                        vm = localAccount.ConnectionManager.ToFileEntryViewModel(entry);
                     }
                 }
 

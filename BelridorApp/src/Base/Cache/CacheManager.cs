@@ -222,8 +222,8 @@ namespace BelriDor.Base.Cache
 					else
 					{
 						// file___(1).txt
-						var t = Path.GetFileNameWithoutExtension(file.Name);
-						file.Name = string.Format("{0}({1}){2}", t, i + 1, file.Extension);
+						var nameWithoutExtension = Path.GetFileNameWithoutExtension(file.Name);
+						file.Name = string.Format("{0}({1}){2}", nameWithoutExtension, i + 1, file.Extension);
 					}
 				}
 			}

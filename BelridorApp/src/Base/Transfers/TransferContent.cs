@@ -132,9 +132,9 @@ namespace BelriDor.Base.Transfers
                     // is removed, while still catching all its descendants.
                     var collections =
                         _collections.Where(c => c.Path == itemPath || c.Path.StartsWith($"{itemPath}/")).ToList();
-                    foreach (var localCol in collections)
+                    foreach (var collectionToRemove in collections)
                     {
-                        _collections.Remove(localCol);
+                        _collections.Remove(collectionToRemove);
                     }
                 }
                 RefreshSize();
@@ -160,7 +160,7 @@ namespace BelriDor.Base.Transfers
             // Pending, Active and Completed count toward TotalSize; Failed and any other state do
             // not. Example: files of 10, 20 and 30 bytes with the 20-byte one failed give a
             // TotalSize of 40.
-            Predicate<ItemTransferState> chk = state =>
+            Predicate<ItemTransferState> countsTowardSize = state =>
             {
                 switch (state)
                 {
@@ -174,7 +174,7 @@ namespace BelriDor.Base.Transfers
             };
             var allFiles = GetAllFiles();
             TotalSize = allFiles
-                .Where(c => chk(c.TransferProperties.State))
+                .Where(c => countsTowardSize(c.TransferProperties.State))
                 .Sum(c => c.Size);
             // The count includes failed files even though their size is left out.
             FilesCount = allFiles.Count();
