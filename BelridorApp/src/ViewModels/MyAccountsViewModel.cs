@@ -68,12 +68,12 @@ namespace BelriDor.ViewModels
 
             foreach (var account in AccountsManager.Instance.Accounts)
             {
-                var connection = account.ConnectionManager;
+                var manager = account.ConnectionManager;
                 try
                 {
                     // Any exception while getting an account's root folder is swallowed, so that
                     // account is simply left out and the others are still listed.
-                    var rootFolder = connection.GetStorageRootFolder();
+                    var rootFolder = manager.GetStorageRootFolder();
                     content.Add(rootFolder);
                 }
                 catch

@@ -95,11 +95,11 @@ namespace BelriDor.ViewModels
                 // Native searches always finish before any recursive search starts.
                 SearchNatively(_cancellationTokenSource.Token);
                 SearchRecursively(_cancellationTokenSource.Token);
-            }).ContinueWith(a =>
+            }).ContinueWith(task =>
             {
                 IsBusy = false;
-                if (a.IsFaulted)
-                    result.TrySetException(a.Exception);
+                if (task.IsFaulted)
+                    result.TrySetException(task.Exception);
                 else
                     result.TrySetResult(_content);
             });
@@ -118,12 +118,12 @@ namespace BelriDor.ViewModels
             _cancellationTokenSource?.Cancel();
         }
 
-        private string ParseWildcards(string q)
+        private string ParseWildcards(string query)
         {
             // Turns a wildcard query into a regular expression: backslash is escaped first so
             // later escapes are not doubled; "?" becomes "." and "*" becomes ".+", so "*" needs at
             // least one character. Example: "a*.txt" becomes "a.+\.txt".
-            return q.Replace("\\", "\\\\").Replace("/", "\\/")
+            return query.Replace("\\", "\\\\").Replace("/", "\\/")
                 .Replace(".", "\\.").Replace("?", ".").Replace("*", ".+")
                 .Replace("(", "\\(").Replace(")", "\\)")
                 .Replace("[", "\\[").Replace("]", "\\]");

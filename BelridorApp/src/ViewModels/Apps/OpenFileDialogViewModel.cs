@@ -37,16 +37,16 @@ namespace BelriDor.ViewModels.Apps
         {
             get
             {
-                var s = _files.First().Name;
+                var name = _files.First().Name;
                 // Names longer than 40 characters keep the first 40, then "...", then the
                 // extension. For example, a 45-character name shows 40 characters plus "..." plus
                 // its extension.
-                if (s.Length > 40)
+                if (name.Length > 40)
                 {
-                    s = s.Substring(0, 40) + "..." + CommonHelper.GetExtension(s);
+                    name = name.Substring(0, 40) + "..." + CommonHelper.GetExtension(name);
                 }
 
-                return s;
+                return name;
             }
         }
 

@@ -191,10 +191,10 @@ namespace BelriDor.ViewModels.Browser
         private void UpdateBrowserTree(CacheEventArgs args)
         {
             // Select the item for which there is a change to refresh the tree.
-            var item = _browser.Window.TreeView.GetCurrentItems();
+            var treeItems = _browser.Window.TreeView.GetCurrentItems();
             // Picks the tree node showing the same account and folder path as the event; a null
             // item list means no node.
-            var toUpdate = (item == null) ? null : item.FirstOrDefault(c => ((BrowserItemViewModel)c.DataContext).Account.ID == args.AccountId && ((BrowserItemViewModel)c.DataContext).FullName == args.FolderPath);
+            var toUpdate = (treeItems == null) ? null : treeItems.FirstOrDefault(c => ((BrowserItemViewModel)c.DataContext).Account.ID == args.AccountId && ((BrowserItemViewModel)c.DataContext).FullName == args.FolderPath);
 
             // If the item exist, then refresh it.
             if (toUpdate != null)

@@ -38,9 +38,9 @@ namespace BelriDor.ViewModels.Browser
 
         public ICommand ChangeViewCommand => new RelayCommand<KnownView>(OnChangeView);
 
-        private void OnChangeView(KnownView obj)
+        private void OnChangeView(KnownView view)
         {
-            ViewMode = obj;
+            ViewMode = view;
         }
         #endregion
 

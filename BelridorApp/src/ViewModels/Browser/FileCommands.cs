@@ -144,8 +144,8 @@ namespace BelriDor.ViewModels.Browser
                 item.IsSelected = false;
             }
 
-            var d = new Dialog(new CreateDirectoryViewModel(_browser.Content.CurrentFolder, _browser));
-            d.ShowDialog();
+            var dialog = new Dialog(new CreateDirectoryViewModel(_browser.Content.CurrentFolder, _browser));
+            dialog.ShowDialog();
         }
 
         /// <summary>
@@ -160,8 +160,8 @@ namespace BelriDor.ViewModels.Browser
             file.Name = fileName;
 
             var selectAppVm = new OpenWithDialogViewModel(file, OpenType.CreateNew);
-            var d = new Dialog(selectAppVm);
-            d.ShowDialog();
+            var selectAppDialog = new Dialog(selectAppVm);
+            selectAppDialog.ShowDialog();
 
             if (!selectAppVm.DialogResult)
             {
@@ -214,21 +214,21 @@ namespace BelriDor.ViewModels.Browser
 
         private void OnRemove()
         {
-            var d = new Dialog(new RemoveItemsViewModel(_browser.Selection.Items.ToList(), _browser));
-            d.ShowDialog();
+            var dialog = new Dialog(new RemoveItemsViewModel(_browser.Selection.Items.ToList(), _browser));
+            dialog.ShowDialog();
         }
 
         private void OnRename()
         {
-            var d = new Dialog(new RenameItemViewModel(_browser.Selection.Item, _browser.Content.CurrentFolder, _browser));
-            d.ShowDialog();
+            var dialog = new Dialog(new RenameItemViewModel(_browser.Selection.Item, _browser.Content.CurrentFolder, _browser));
+            dialog.ShowDialog();
         }
 
         private void OnShare(BrowserItemViewModel item)
         {
             item = item ?? _browser.Selection.Item;
-            var d = new Dialog(new ShareDialogViewModel(item));
-            d.ShowDialog();
+            var dialog = new Dialog(new ShareDialogViewModel(item));
+            dialog.ShowDialog();
         }
 
         /// <summary>
@@ -237,8 +237,8 @@ namespace BelriDor.ViewModels.Browser
         private void OnUpload()
         {
             var vm = new SelectItemDialogViewModel();
-            var d = new Dialog(vm);
-            d.ShowDialog();
+            var dialog = new Dialog(vm);
+            dialog.ShowDialog();
 
             if (vm.SelectedItems != null)
             {
@@ -258,8 +258,8 @@ namespace BelriDor.ViewModels.Browser
         private void OnUploadUrl()
         {
             var vm = new UploadFromUrlViewModel();
-            var d = new Dialog(vm);
-            d.ShowDialog();
+            var dialog = new Dialog(vm);
+            dialog.ShowDialog();
             if (vm.Url != null && vm.DialogResult)
             {
                 // The web address is wrapped as an entry of the web-file account whose source is

@@ -182,11 +182,11 @@ namespace BelriDor.ViewModels.Misc
         {
             IsBusy = true;
             Task.Factory.StartNew(OnAction)
-                .ContinueWith(a =>
+                .ContinueWith(task =>
                 {
                     StatusMessage = null;
                     IsBusy = false;
-                    if (a.IsFaulted)
+                    if (task.IsFaulted)
                     {
                         if (IsDialogOpen)
                         {
@@ -534,8 +534,8 @@ namespace BelriDor.ViewModels.Misc
 
         protected override void OnDialogWindowLoaded()
         {
-            var ct = (SelectItemDialog)UserControl;
-            ct.Controls.Children.Add(new Views.Controls.Browser(_mainBrowser));
+            var dialog = (SelectItemDialog)UserControl;
+            dialog.Controls.Children.Add(new Views.Controls.Browser(_mainBrowser));
         }
 
         private bool OnCanSelect()
@@ -731,9 +731,9 @@ namespace BelriDor.ViewModels.Misc
             CommonHelper.Invoke(() => Icon = GetDefaultImage(image));
         }
 
-        private object GetDefaultImage(MessageBoxImage msImage)
+        private object GetDefaultImage(MessageBoxImage image)
         {
-            switch (msImage)
+            switch (image)
             {
                 case MessageBoxImage.Error:
                     return FlatIcon.Get("ErrorIcon");

@@ -172,9 +172,9 @@ namespace BelriDor.ViewModels.Misc
 
         private void OnExportMyAccountsInfoCommand()
         {
-            using (var d = new FolderBrowserDialog()) {
+            using (var dialog = new FolderBrowserDialog()) {
 
-                var result = d.ShowDialog();
+                var result = dialog.ShowDialog();
 
                 if (result != DialogResult.OK) {
                     return;
@@ -183,7 +183,7 @@ namespace BelriDor.ViewModels.Misc
                 try {
                     File.Copy(
                         Path.Combine(CommonHelper.DataFolder, "user.db"),
-                        Path.Combine(d.SelectedPath, "user.db"), true);
+                        Path.Combine(dialog.SelectedPath, "user.db"), true);
 
                     ShowInfoMessage("Exported succesfully!");
                 }

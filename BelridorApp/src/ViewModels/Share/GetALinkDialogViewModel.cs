@@ -102,9 +102,9 @@ namespace BelriDor.ViewModels.Share
         {
             try
             {
-                var storage = _file.Account.ConnectionManager;
+                var manager = _file.Account.ConnectionManager;
 
-                Url = storage.GetShareLink(_file.Model);
+                Url = manager.GetShareLink(_file.Model);
             }
             catch (Exception exception)
             {

@@ -72,11 +72,11 @@ namespace BelriDor.ViewModels.Share
                 .Where(c => c.AccountType.HasFlag(ServiceAccountType.Social))
                 .ToList();
 
-            foreach (var item in socialAccounts)
+            foreach (var account in socialAccounts)
             {
                 // Each social account is represented by its storage root folder, which carries the
                 // account used when posting.
-                Accounts.Add(item.ConnectionManager.GetStorageRootFolder());
+                Accounts.Add(account.ConnectionManager.GetStorageRootFolder());
             }
 
             SelectedService = Accounts.FirstOrDefault();
@@ -101,9 +101,9 @@ namespace BelriDor.ViewModels.Share
                 IsPublishing = true;
 
                 // A null comment is sent as an empty string.
-                var model = new WallPostEntry(this.SelectedService.Account.ID, Comment ?? string.Empty);
+                var wallPost = new WallPostEntry(this.SelectedService.Account.ID, Comment ?? string.Empty);
 
-                var transfer = TransferFactory.Start(this.File.Model, model);
+                var transfer = TransferFactory.Start(this.File.Model, wallPost);
 
                 // A null transfer means the post could not be started; it is treated like any
                 // other failure so the error dialog appears.

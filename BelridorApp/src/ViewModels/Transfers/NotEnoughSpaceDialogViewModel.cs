@@ -39,18 +39,18 @@ namespace BelriDor.ViewModels.Transfers
 
         #region Constructors and Destructors
 
-        public NotEnoughSpaceDialogViewModel(FreeSpaceChecker spaceChacker, long additionalSpaceNeeded, FileEntryBase folder, TransferType transferType)
+        public NotEnoughSpaceDialogViewModel(FreeSpaceChecker spaceChecker, long additionalSpaceNeeded, FileEntryBase folder, TransferType transferType)
         {
             _transferType = transferType;
-            _checker = spaceChacker;
+            _checker = spaceChecker;
             _additionalSpaceNeeded = additionalSpaceNeeded;
             var account = AccountsManager.Instance.Get(folder.AccountId);
             // For the local account, the folder ID is treated as a local path, and the
             // drive name is shown instead of the account title.
             if (account.ID == LocalAccount.LocalAccountId)
             {
-                var di = new DriveInfo(folder.ID);
-                _folderName = di.Name;
+                var drive = new DriveInfo(folder.ID);
+                _folderName = drive.Name;
             }
             else
             {
@@ -68,11 +68,11 @@ namespace BelriDor.ViewModels.Transfers
         {
             get
             {
-                var s = CommonHelper.FormatSize(_additionalSpaceNeeded);
+                var size = CommonHelper.FormatSize(_additionalSpaceNeeded);
                 // The lower-cased enum name is used as the verb in the sentence, so the enum
                 // member names need to read as verbs.
-                var t = _transferType.ToString().ToLower();
-                return $@"You need an additional {s} to {t} these files";
+                var verb = _transferType.ToString().ToLower();
+                return $@"You need an additional {size} to {verb} these files";
             }
         }
 
@@ -123,15 +123,15 @@ namespace BelriDor.ViewModels.Transfers
                         _canRetry = false;
                         _additionalSpaceNeeded = _checker.GetAmountOfAdditionalBytesNeeded(); 
                     }).ContinueWith(
-                        a =>
+                        task =>
                             {
                                 _canRetry = true;
                                 // A failed check is shown and keeps the dialog open. The dialog
                                 // closes with Continue only when the amount needed is exactly zero.
                                 // Any other result keeps it open with the size text updated.
-                                if (a.IsFaulted)
+                                if (task.IsFaulted)
                                 {
-                                    CommonHelper.ShowErrorMessage(a.Exception.GetBaseException().Message);
+                                    CommonHelper.ShowErrorMessage(task.Exception.GetBaseException().Message);
                                 }
                                 else if (_additionalSpaceNeeded == 0)
                                 {

@@ -95,10 +95,10 @@ namespace BelriDor.ViewModels.Wizards
             // A provider assembly can supply its own auth page by declaring a type named exactly
             // "AuthPageViewModel". SingleOrDefault throws if the assembly declares more than one
             // type with that name.
-            var page = ServiceAccount.GetType().Assembly.GetTypes().Where(c => c.Name == "AuthPageViewModel").SingleOrDefault();
-            if (page != null)
+            var pageType = ServiceAccount.GetType().Assembly.GetTypes().Where(c => c.Name == "AuthPageViewModel").SingleOrDefault();
+            if (pageType != null)
             {
-                authenticatePage = (AuthBasePageViewModel)Activator.CreateInstance(page);
+                authenticatePage = (AuthBasePageViewModel)Activator.CreateInstance(pageType);
             }
             // The order of the pages is the order of the wizard: select, authenticate, save,
             // finish.

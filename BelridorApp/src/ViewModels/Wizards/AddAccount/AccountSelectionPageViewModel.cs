@@ -93,29 +93,29 @@ namespace BelriDor.ViewModels.Wizards.AddAccount
             var services = new List<StorageServiceEntry>();
             foreach (Type type in AccountsManager.AccountTypes)
             {
-                var attr = type.GetCustomAttributes(true);
-                if (attr.OfType<AddDisabledAttribute>().Any())
+                var attributes = type.GetCustomAttributes(true);
+                if (attributes.OfType<AddDisabledAttribute>().Any())
                 {
                     continue;
                 }
-                var ai = attr.OfType<NoteAttribute>().FirstOrDefault();
-                var au = attr.OfType<SignUpUrlAttribute>().FirstOrDefault();
-                var g = attr.OfType<GroupAttribute>().FirstOrDefault();
-                var d = attr.OfType<DisabledAttribute>().FirstOrDefault();
+                var note = attributes.OfType<NoteAttribute>().FirstOrDefault();
+                var signUpUrl = attributes.OfType<SignUpUrlAttribute>().FirstOrDefault();
+                var group = attributes.OfType<GroupAttribute>().FirstOrDefault();
+                var disabled = attributes.OfType<DisabledAttribute>().FirstOrDefault();
                 // The logo is loaded from each provider assembly's own Resources/logo-big.png, so
                 // every provider assembly must embed that resource.
-                var se = new StorageServiceEntry(type)
+                var service = new StorageServiceEntry(type)
                              {
-                                 IsDisabled = d != null,
+                                 IsDisabled = disabled != null,
                                  Image =
                                      $"pack://application:,,,/{type.Assembly.GetName().Name};Component/Resources/logo-big.png",
-                                 Note = ai?.Note,
-                                 NewAccountRegistrationUrl = au?.Url
+                                 Note = note?.Note,
+                                 NewAccountRegistrationUrl = signUpUrl?.Url
                              };
                 // Types without a GroupAttribute are grouped under "Common".
-                se.ProviderType = g?.Name ?? "Common";
+                service.ProviderType = group?.Name ?? "Common";
 
-                services.Add(se);
+                services.Add(service);
             }
             return services;
         }

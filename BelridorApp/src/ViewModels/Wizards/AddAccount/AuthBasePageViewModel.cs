@@ -231,9 +231,9 @@ namespace BelriDor.ViewModels.Wizards.AddAccount
 
         #region Methods
 
-        protected virtual void ExchangeTokens(params string[] p)
+        protected virtual void ExchangeTokens(params string[] values)
         {
-            ((IOAuthorization)Account.Api).ExchangeAuthToken(p);
+            ((IOAuthorization)Account.Api).ExchangeAuthToken(values);
         }
 
         protected override void TestConnection()
@@ -261,9 +261,9 @@ namespace BelriDor.ViewModels.Wizards.AddAccount
             }
         }
 
-        private void OnLoaded(RoutedEventArgs obj)
+        private void OnLoaded(RoutedEventArgs args)
         {
-            var page = (Views.Wizards.AddAccount.AuthorizeOAuthAccountPage)obj.Source;
+            var page = (Views.Wizards.AddAccount.AuthorizeOAuthAccountPage)args.Source;
             var handler = new CefRequestHandler();
             page.WebBrowser.RequestHandler = handler;
             // Every resource request is inspected, not only top-level navigations, so a redirect
