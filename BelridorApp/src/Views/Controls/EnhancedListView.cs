@@ -92,17 +92,17 @@ namespace BelriDor.Views.Controls
 		protected override void OnDragOver(DragEventArgs e)
 		{
 			base.OnDragOver(e);
-			var srv = this.FindVisualChild<ScrollViewer>();
-			if (srv == null) {
+			var scrollViewer = this.FindVisualChild<ScrollViewer>();
+			if (scrollViewer == null) {
 				return;
 			}
 			var delta = 60.0;
-			var d = e.GetPosition(this).Y;
+			var y = e.GetPosition(this).Y;
 			var scrollSpeed = 20.0;
-			if (d < delta) {
-				srv.ScrollToVerticalOffset(srv.VerticalOffset - scrollSpeed);
-			} else if (d > ActualHeight - delta) {
-				srv.ScrollToVerticalOffset(srv.VerticalOffset + scrollSpeed);
+			if (y < delta) {
+				scrollViewer.ScrollToVerticalOffset(scrollViewer.VerticalOffset - scrollSpeed);
+			} else if (y > ActualHeight - delta) {
+				scrollViewer.ScrollToVerticalOffset(scrollViewer.VerticalOffset + scrollSpeed);
 			}
 		}
 

@@ -22,19 +22,19 @@ namespace BelriDor.Views.Controls
 		protected override void OnDragOver(DragEventArgs e)
 		{
 			base.OnDragOver(e);
-			var srv = this.FindVisualChild<ScrollViewer>();
-			if (srv == null) {
+			var scrollViewer = this.FindVisualChild<ScrollViewer>();
+			if (scrollViewer == null) {
 				return;
 			}
 			// Dragging within 60 px of the top or bottom edge scrolls by 20 px per DragOver event,
 			// so the speed follows how often DragOver fires.
 			var delta = 60.0;
-			var d = e.GetPosition(this).Y;
+			var y = e.GetPosition(this).Y;
 			var scrollSpeed = 20.0;
-			if (d < delta) {
-				srv.ScrollToVerticalOffset(srv.VerticalOffset - scrollSpeed);
-			} else if (d > ActualHeight - delta) {
-				srv.ScrollToVerticalOffset(srv.VerticalOffset + scrollSpeed);
+			if (y < delta) {
+				scrollViewer.ScrollToVerticalOffset(scrollViewer.VerticalOffset - scrollSpeed);
+			} else if (y > ActualHeight - delta) {
+				scrollViewer.ScrollToVerticalOffset(scrollViewer.VerticalOffset + scrollSpeed);
 			}
 		}
 
@@ -51,15 +51,15 @@ namespace BelriDor.Views.Controls
 			}
 		}
 
-		private static List<TreeViewItem> FindTreeViewItems(Visual @this)
+		private static List<TreeViewItem> FindTreeViewItems(Visual parent)
 		{
-			if (@this == null)
+			if (parent == null)
 				return null;
 			List<TreeViewItem> items = new List<TreeViewItem>();
-			int childrenCount = VisualTreeHelper.GetChildrenCount(@this);
+			int childrenCount = VisualTreeHelper.GetChildrenCount(parent);
 			for (int i = 0; i < childrenCount; i++)
 			{
-				Visual visual = VisualTreeHelper.GetChild(@this, i) as Visual;
+				Visual visual = VisualTreeHelper.GetChild(parent, i) as Visual;
 				var child = visual as TreeViewItem;
 				if (child != null)
 				{

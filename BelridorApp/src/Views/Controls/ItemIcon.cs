@@ -134,8 +134,8 @@ namespace BelriDor.Views.Controls
 
 		private void ChangeColor(Brush color)
 		{
-			if (Content is FlatIcon origin) {
-				origin.Color = color;
+			if (Content is FlatIcon icon) {
+				icon.Color = color;
 			}
 		}
 	}
