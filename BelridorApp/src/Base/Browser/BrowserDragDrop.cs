@@ -58,7 +58,7 @@ namespace BelriDor.Base.Browser
             _rootWindow = (UIElement)Application.Current.MainWindow.Content;
         }
 
-        public static bool GetIsDragAdornerVisible(DependencyObject element)
+        public static bool GetIsDropHighlightVisible(DependencyObject element)
         {
             return (bool)element.GetValue(IsDropHighlightVisibleProperty);
         }
@@ -71,7 +71,7 @@ namespace BelriDor.Base.Browser
             return (bool)element.GetValue(IsDragDropEnabledProperty);
         }
 
-        public static void SetIsDragAdornerVisible(DependencyObject element, bool value)
+        public static void SetIsDropHighlightVisible(DependencyObject element, bool value)
         {
             element.SetValue(IsDropHighlightVisibleProperty, value);
         }
