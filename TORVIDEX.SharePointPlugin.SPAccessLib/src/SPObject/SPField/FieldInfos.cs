@@ -103,18 +103,18 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib.SPObject.SPField
             string guidFieldNameFieldValue = guidFieldName + ((guidFieldName == string.Empty || fieldValueTxt == string.Empty) ? fieldValueTxt : (" / " + fieldValueTxt));
 
             string displayNameTxt = string.IsNullOrEmpty(DisplayName) == false ? "DisplayName:" + DisplayName.ToString() : string.Empty;
-            string removeThumbnailUrl = guidFieldNameFieldValue + ((guidFieldNameFieldValue == string.Empty || displayNameTxt == string.Empty) ? displayNameTxt : (" / " + displayNameTxt));
+            string guidFieldNameFieldValueDisplayName = guidFieldNameFieldValue + ((guidFieldNameFieldValue == string.Empty || displayNameTxt == string.Empty) ? displayNameTxt : (" / " + displayNameTxt));
 
             string defaultValueTxt = string.IsNullOrEmpty(DefaultValue) == false ? "DefaultValue:" + DefaultValue.ToString() : string.Empty;
-            string guidFieldGuidFieldValueSmallImgPath = removeThumbnailUrl + ((removeThumbnailUrl == string.Empty || defaultValueTxt == string.Empty) ? defaultValueTxt : (" / " + defaultValueTxt));
+            string guidFieldNameFieldValueDisplayNameDefaultValue = guidFieldNameFieldValueDisplayName + ((guidFieldNameFieldValueDisplayName == string.Empty || defaultValueTxt == string.Empty) ? defaultValueTxt : (" / " + defaultValueTxt));
 
             string defaultFormulaValueTxt = string.IsNullOrEmpty(DefaultFormulaValue) == false ? "DefaultFormulaValue:" + DefaultFormulaValue.ToString() : string.Empty;
-            string guidFieldGuidFieldValueSmallImgPathLargeImagePath = guidFieldGuidFieldValueSmallImgPath + ((guidFieldGuidFieldValueSmallImgPath == string.Empty || defaultFormulaValueTxt == string.Empty) ? defaultFormulaValueTxt : (" / " + defaultFormulaValueTxt));
+            string guidFieldNameFieldValueDisplayNameDefaultValueDefaultFormulaValue = guidFieldNameFieldValueDisplayNameDefaultValue + ((guidFieldNameFieldValueDisplayNameDefaultValue == string.Empty || defaultFormulaValueTxt == string.Empty) ? defaultFormulaValueTxt : (" / " + defaultFormulaValueTxt));
 
             // This part is never empty, so the result always ends in "isDefaultFormula:True" or
             // "isDefaultFormula:False", even when every other property is unset.
-            string isDafaultFormula = "isDefaultFormula:" + isDefaultFormula.ToString();
-            string result = guidFieldGuidFieldValueSmallImgPathLargeImagePath + ((guidFieldGuidFieldValueSmallImgPathLargeImagePath == string.Empty || isDafaultFormula == string.Empty) ? isDafaultFormula : (" / " + isDafaultFormula));
+            string isDefaultFormulaTxt = "isDefaultFormula:" + isDefaultFormula.ToString();
+            string result = guidFieldNameFieldValueDisplayNameDefaultValueDefaultFormulaValue + ((guidFieldNameFieldValueDisplayNameDefaultValueDefaultFormulaValue == string.Empty || isDefaultFormulaTxt == string.Empty) ? isDefaultFormulaTxt : (" / " + isDefaultFormulaTxt));
 
             // Subclasses strip this bracket with RemoveBracket, extend the text, and bracket it
             // again, so the base output must stay a single bracketed string for their output to
