@@ -110,7 +110,7 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 			// item is compared on the same base.
 			string rootUrl = searchTreeNode.GetSiteURL();
 			// FSObjType is compared as text; "0" marks a file, so folders are dropped.
-			string fsObjType = ( 0 ).ToString();
+			string fsObjType = ( ( int )FSObjType.File ).ToString();
 			foreach ( XmlNode cell in targetXmlNodeList ) {
 				ContentInformation info = new ContentInformation( cell, targetDoclibInfo );
 
@@ -216,9 +216,9 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 			doc = new XmlDocument();
 			doc.LoadXml( node.OuterXml );
 			nodes = doc.GetElementsByTagName( "ContentType" );
-			bool flagAvailableTextField = false;
-			string textFieldName = string.Empty;
-			System.Guid textFieldGUID = System.Guid.Empty;
+			bool isContentTypeFieldFound = false;
+			string contentTypeFieldDisplayName = string.Empty;
+			System.Guid contentTypeFieldGUID = System.Guid.Empty;
 			// Content types without an ID are skipped, because the ID is needed to fetch the full
 			// definition.
 			foreach ( XmlNode cell in nodes ) {
@@ -229,14 +229,14 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 				XmlNode info = ls.GetListContentType( doclibName, attribute.Value );
 				XmlDocument xmlDoc = new XmlDocument();
 				xmlDoc.LoadXml( info.OuterXml );
-				XmlNodeList settings = xmlDoc.GetElementsByTagName( "Display" );
-				if ( settings == null || settings.Count == 0 ) {
+				XmlNodeList displayNodes = xmlDoc.GetElementsByTagName( "Display" );
+				if ( displayNodes == null || displayNodes.Count == 0 ) {
 					continue;
 				}
-				XmlNode userSetting = settings[ 0 ];
+				XmlNode displayNode = displayNodes[ 0 ];
 				// Only content types whose first Display element reads "DocumentLibraryForm" are
 				// kept; others contribute no field list.
-				if ( string.Compare( "DocumentLibraryForm", userSetting.InnerText ) != 0 ) {
+				if ( string.Compare( "DocumentLibraryForm", displayNode.InnerText ) != 0 ) {
 					continue;
 				}
 				ContentTypeInformation contentTypeInfo = new ContentTypeInformation( cell );
@@ -249,9 +249,9 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 						if ( !string.IsNullOrEmpty( fieldInfo.Type ) && fieldInfo.Type != "Computed" ) {
 							fieldInfoList.Add( fieldInfo );
 						} else if ( fieldInfo.FieldName == "ContentType" ) {
-							flagAvailableTextField = true;
-							textFieldName = fieldInfo.DisplayName;
-							textFieldGUID = fieldInfo.GUID;
+							isContentTypeFieldFound = true;
+							contentTypeFieldDisplayName = fieldInfo.DisplayName;
+							contentTypeFieldGUID = fieldInfo.GUID;
 						}
 					} catch ( ArgumentOutOfRangeException ) {
 					}
@@ -261,16 +261,16 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 			// When a ContentType field was seen, a choice field built from the kept content types
 			// is inserted at position 0 of every list, so it comes first on each form. The same
 			// instance is shared by all lists.
-			if ( flagAvailableTextField ) {
-				TypeChoiceInfo textFieldInfo = ret.ToTypeChoiceInfoFromContentTypeInformations();
-				if ( textFieldInfo != null && ret.DocLibFieldInfoList != null ) {
-					textFieldInfo.DisplayName = textFieldName;
-					textFieldInfo.GUID = textFieldGUID;
-					foreach ( DocLibFieldInformation cell in ret.DocLibFieldInfoList ) {
-						if ( cell.FieldInfoList == null ) {
+			if ( isContentTypeFieldFound ) {
+				TypeChoiceInfo contentTypeChoiceInfo = ret.ToTypeChoiceInfoFromContentTypeInformations();
+				if ( contentTypeChoiceInfo != null && ret.DocLibFieldInfoList != null ) {
+					contentTypeChoiceInfo.DisplayName = contentTypeFieldDisplayName;
+					contentTypeChoiceInfo.GUID = contentTypeFieldGUID;
+					foreach ( DocLibFieldInformation docLibFieldInfo in ret.DocLibFieldInfoList ) {
+						if ( docLibFieldInfo.FieldInfoList == null ) {
 							continue;
 						}
-						cell.FieldInfoList.Insert( 0, textFieldInfo );
+						docLibFieldInfo.FieldInfoList.Insert( 0, contentTypeChoiceInfo );
 					}
 				}
 			}
@@ -287,17 +287,17 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 			string value = dateTimeFieldInfo.DefaultValue;
 			try {
 				Lists ls = this.CreateSharePointLists( this.AccountInfo );
-				XmlNode field = ls.GetList( doclibName );
+				XmlNode list = ls.GetList( doclibName );
 				XmlDocument doc = new XmlDocument();
-				doc.LoadXml( field.OuterXml );
+				doc.LoadXml( list.OuterXml );
 				foreach ( XmlNode cell in doc.GetElementsByTagName( "Field" ) ) {
 					// Attribute IDs in GetList are wrapped in braces, so the Guid text is wrapped
 					// to match; a Field without an ID attribute throws here and the caught default
 					// is kept.
 					if ( "{" + dateTimeFieldInfo.GUID.ToString() + "}" == cell.Attributes[ "ID" ].Value ) {
-						foreach ( XmlNode cell2 in cell.ChildNodes ) {
-							if ( cell2.Name == "Default" && !string.IsNullOrEmpty( cell2.InnerXml ) ) {
-								value = cell2.InnerXml;
+						foreach ( XmlNode childNode in cell.ChildNodes ) {
+							if ( childNode.Name == "Default" && !string.IsNullOrEmpty( childNode.InnerXml ) ) {
+								value = childNode.InnerXml;
 								break;
 							}
 						}
