@@ -116,9 +116,9 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 					}
 				}
 
-				if ( detectedErrorCode && errorCode == 0x810200BF ) {  //  リスト要素が未チェックアウトを特定するコード。該当するエラーコード
+				if ( detectedErrorCode && errorCode == SPAccessLibException.SOAP_SERVER_EXCEPTION_DUPLICATE ) {  //  リスト要素が未チェックアウトを特定するコード。該当するエラーコード
 					throw new SPAccessLibException( e.Detail.InnerText, SPAccessLibException.ErrNo.SPAccess_Error_NotCheckOut );
-				} else if ( detectedErrorCode && errorCode == 0x8107218E ) {
+				} else if ( detectedErrorCode && errorCode == SPAccessLibException.SOAP_SERVER_EXCEPTION_OVERWRITECHECKIN ) {
 					if ( checkinType == SPCheckinType.OverwriteCheckIn ) {
 						this.CheckInFile( filePath, comment, SPCheckinType.MinorCheckIn );//マイナーチェックインでリトライ
 					}
@@ -151,7 +151,7 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 				if ( string.IsNullOrEmpty( sourceFilePath ) || string.IsNullOrEmpty( uploadFilePath ) ) {
 					// Empty or null paths surface as an upload error with FilePathNone as the
 					// detail number.
-					throw new SPAccessLibException( SPAccessLibException.ErrNo.Error_FileUpload, ( int )SPAccessLibException.ErrNo.FilePathNone );
+					throw new SPAccessLibException( SPAccessLibException.ErrNo.Error_FileUpload, SPAccessLibException.ErrNo.FilePathNone );
 				}
 
 				if ( this.AccountInfo.AuthMethod == LoginAccountInformation.AuthenticationMethod.Default ) {
@@ -211,9 +211,9 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 			} catch ( WebException e ) {
 				SPWriteLog.Instance.Error( e );
 				int errNo = SPAccessLibException.WebException2ErroNo( e );
-				// 260 is the number WebException2ErroNo gives for an HTTP 404 on the PUT; it gets
-				// its own ErrNo, whose message names the request size limit.
-				if ( errNo == 260 ) {
+				// WSS3_WEB_ERROR_NOTFOUND is what WebException2ErroNo gives for an HTTP 404 on the PUT;
+				// it gets its own ErrNo, whose message names the request size limit.
+				if ( errNo == SPAccessLibException.WSS3_WEB_ERROR_NOTFOUND ) {
 					throw new SPAccessLibException( e.Message, SPAccessLibException.ErrNo.Error_FileUpload_AlreadyExists );
 				}
 				throw new SPAccessLibException( e.Message, SPAccessLibException.ErrNo.Error_FileUpload, errNo );
@@ -272,7 +272,6 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 					if ( typeof( UnknownTypeInfo ) == fi.GetType() ) {
 						continue;
 					}
-					XmlDocument fieldDoc = new XmlDocument();
 					XmlElement fieldElement = rootDoc.CreateElement( "Field" );
 					// DateTime values are sent as ISO text; outside a Gregorian calendar the
 					// invariant culture keeps the year Gregorian. The trailing Z is a literal and
