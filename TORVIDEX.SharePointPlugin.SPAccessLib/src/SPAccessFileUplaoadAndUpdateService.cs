@@ -101,14 +101,14 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 			} catch ( SoapException e ) {
 				XmlDocument xmlDoc = new XmlDocument();
 				xmlDoc.LoadXml( e.Detail.OuterXml );
-				XmlNodeList settings = xmlDoc.GetElementsByTagName( "errorcode" );
+				XmlNodeList errorCodeNodes = xmlDoc.GetElementsByTagName( "errorcode" );
 				// The first errorcode element that parses as hex is used; if none parse, the
 				// exception is rethrown as a general check-in error.
 				uint errorCode = 0x00000000;
 				bool detectedErrorCode = false;
-				foreach ( XmlNode cell in settings ) {
+				foreach ( XmlNode errorCodeNode in errorCodeNodes ) {
 					try {
-						errorCode = System.Convert.ToUInt32( cell.InnerText, 16 );
+						errorCode = System.Convert.ToUInt32( errorCodeNode.InnerText, 16 );
 						detectedErrorCode = true;
 						break;
 					} catch ( Exception ) {
@@ -299,9 +299,9 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib {
 					parameterFields = parameterFields + "<Field Name='" + System.Security.SecurityElement.Escape( fi.FieldName ) + "'>" + fieldElement.InnerXml + "</Field>";
 				}
 				batchElement.InnerXml = "<Method ID='1' Cmd='Update'><Field Name='ID'>" + uploadFileInfo.ID + "</Field>" + parameterFields + parameterUploadFileRef + "</Method>";
-				XmlNode batch = ls.UpdateListItems( listId, batchElement );
+				XmlNode results = ls.UpdateListItems( listId, batchElement );
 				XmlDocument doc = new XmlDocument();
-				doc.LoadXml( batch.OuterXml );
+				doc.LoadXml( results.OuterXml );
 				XmlNodeList nodes = doc.GetElementsByTagName( "ErrorCode" );
 				uint errNo = 0;
 				if ( nodes.Count > 0 ) {
