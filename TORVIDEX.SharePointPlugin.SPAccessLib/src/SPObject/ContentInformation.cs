@@ -444,12 +444,12 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib.SPObject
             string ret = fieldvalue;
             // When ows_ID is empty, the prefix becomes just ";#". Any value starting with ";#"
             // then loses those two characters.
-            string tmpstr = ows_ID + ";#";
+            string prefix = ows_ID + ";#";
             // Matching is ordinal on the exact ID text, so a value such as "120;#x" with ID "12"
             // does not match. The prefix "12;#" is not at its start.
-            if (fieldvalue.IndexOf(value: tmpstr) == 0)
+            if (fieldvalue.IndexOf(value: prefix) == 0)
             {
-                ret = fieldvalue.Substring(startIndex: (fieldvalue.IndexOf(value: tmpstr) + tmpstr.Length));
+                ret = fieldvalue.Substring(startIndex: (fieldvalue.IndexOf(value: prefix) + prefix.Length));
             }
             SPWriteLog.Instance.Trace("ret:" + ((ret != null) ? ret : "null"));
             SPWriteLog.Instance.Debug("End");
@@ -530,11 +530,11 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib.SPObject
             {
                 // The path is cut and unescaped exactly as in GetTreeNodeLevel, so a level from
                 // that method indexes the same segments here.
-                string[] str = (System.Text.RegularExpressions.Regex.Unescape(str: this.DecodedAbsUrl.Substring(startIndex: ((siteURL.Length + 1)), length: (this.DecodedAbsUrl.Length - siteURL.Length - 1)))).Split('/');
+                string[] segments = (System.Text.RegularExpressions.Regex.Unescape(str: this.DecodedAbsUrl.Substring(startIndex: ((siteURL.Length + 1)), length: (this.DecodedAbsUrl.Length - siteURL.Length - 1)))).Split('/');
                 // A selectLevel past the last segment gives an empty string.
-                if (str.Count() > selectLevel)
+                if (segments.Count() > selectLevel)
                 {
-                    ret = str[selectLevel];
+                    ret = segments[selectLevel];
                 }
             }
             SPWriteLog.Instance.Trace("ret:" + ((ret != null) ? ret : "null"));
@@ -557,16 +557,16 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib.SPObject
                 && (this.DecodedAbsUrl.IndexOf(value: siteURL, comparisonType: StringComparison.OrdinalIgnoreCase) == 0))
             {
                 // The path is cut and unescaped exactly as in GetTreeNodeLevel.
-                string[] str = (System.Text.RegularExpressions.Regex.Unescape(str: this.DecodedAbsUrl.Substring(startIndex: ((siteURL.Length + 1)), length: (this.DecodedAbsUrl.Length - siteURL.Length - 1)))).Split('/');
+                string[] segments = (System.Text.RegularExpressions.Regex.Unescape(str: this.DecodedAbsUrl.Substring(startIndex: ((siteURL.Length + 1)), length: (this.DecodedAbsUrl.Length - siteURL.Length - 1)))).Split('/');
                 // With only one segment there is no containing folder inside the path. In that
                 // case the segment itself is returned, for example "a.docx".
-                if (str.Count() > 1)
+                if (segments.Count() > 1)
                 {
-                    ret = str[((str.Count()) - 2)];
+                    ret = segments[((segments.Count()) - 2)];
                 }
                 else
                 {
-                    ret = str[0];
+                    ret = segments[0];
                 }
             }
             SPWriteLog.Instance.Trace("ret:" + ((ret != null) ? ret : "null"));
