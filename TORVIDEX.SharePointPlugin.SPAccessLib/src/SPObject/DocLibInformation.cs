@@ -140,9 +140,9 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib.SPObject
             SPWriteLog.Instance.Debug("Start");
             SPWriteLog.Instance.Trace("contenttype_id:" + (contenttype_id != null ? contenttype_id : "null"));
 
-            DocLibFieldInformation contentInfo = this.FindDocLibFieldInfoFromID(contenttype_id);
+            DocLibFieldInformation docLibFieldInfo = this.FindDocLibFieldInfoFromID(contenttype_id);
             // The result is null when no entry matches, so callers must check before use.
-            List<FieldInformation> fieldInfoList = (contentInfo == null ? null : contentInfo.FieldInfoList);
+            List<FieldInformation> fieldInfoList = (docLibFieldInfo == null ? null : docLibFieldInfo.FieldInfoList);
 
             SPWriteLog.Instance.Debug("End");
             return fieldInfoList;
@@ -158,8 +158,8 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib.SPObject
             SPWriteLog.Instance.Debug("Start");
             SPWriteLog.Instance.Trace("contenttype_name:" + (contenttype_name != null ? contenttype_name : "null"));
 
-            DocLibFieldInformation contentInfo = this.FindDocLibFieldInfoFromName(contenttype_name);
-            List<FieldInformation> fieldInfoList = (contentInfo == null ? null : contentInfo.FieldInfoList);
+            DocLibFieldInformation docLibFieldInfo = this.FindDocLibFieldInfoFromName(contenttype_name);
+            List<FieldInformation> fieldInfoList = (docLibFieldInfo == null ? null : docLibFieldInfo.FieldInfoList);
             
             SPWriteLog.Instance.Debug("End");
             return fieldInfoList;
@@ -173,8 +173,8 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib.SPObject
         {
             SPWriteLog.Instance.Debug("Start");
 
-            DocLibFieldInformation contentInfo = this.FindDefaultContentTypeDocLibFieldInfo();
-            List<FieldInformation> fieldInfoList = (contentInfo == null ? null : contentInfo.FieldInfoList);
+            DocLibFieldInformation docLibFieldInfo = this.FindDefaultContentTypeDocLibFieldInfo();
+            List<FieldInformation> fieldInfoList = (docLibFieldInfo == null ? null : docLibFieldInfo.FieldInfoList);
             
             SPWriteLog.Instance.Debug("End");
             return fieldInfoList;
@@ -307,8 +307,8 @@ namespace TORVIDEX.SharePointPlugin.SPAccessLib.SPObject
         {
             SPWriteLog.Instance.Debug("Start");
 
-            DocLibFieldInformation contentInfo = this.FindSelectContentTypeDocLibFieldInfo();
-            List<FieldInformation> fieldInfoList = (contentInfo == null ? null : contentInfo.FieldInfoList);
+            DocLibFieldInformation docLibFieldInfo = this.FindSelectContentTypeDocLibFieldInfo();
+            List<FieldInformation> fieldInfoList = (docLibFieldInfo == null ? null : docLibFieldInfo.FieldInfoList);
             
             SPWriteLog.Instance.Debug("End");
             return fieldInfoList;
