@@ -130,7 +130,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
                 SPWriteLog.Instance.Trace("error_code:" + error_code.ToString());
                 // Only error code 8195 becomes the GUID-not-found exception; any other code
                 // returns normally so the caller throws its own exception.
-                if (8195 == error_code)
+                if ((int)EnumSpException.ファイルアップロード設定_存在しない == error_code)
                 {
                     throw new COT_GuidNotFoundException();
                 }

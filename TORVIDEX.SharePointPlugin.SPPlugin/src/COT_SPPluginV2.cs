@@ -137,7 +137,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
         /// </summary>
         public int SettingsSummary(Guid id, ref String Text)
         {
-            int ret = 0;
+            int ret = COT_Status.S_OK;
             SPWriteLog.Instance.Info("Start");
 
             try
@@ -168,7 +168,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
         /// </summary>
         public int Import(String FolderPaht)
         {
-            int ret = 0;
+            int ret = COT_Status.S_OK;
             SPWriteLog.Instance.Info("Start");
             try
             {
@@ -198,7 +198,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
         /// </summary>
         public int Export(String FolderPaht)
         {
-            int ret = 0;
+            int ret = COT_Status.S_OK;
             SPWriteLog.Instance.Info("Start");
             try
             {
@@ -227,7 +227,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
         /// </summary>
         public int ShowLinkButton(Guid id, ref bool bShow)
         {
-            int ret = 0;
+            int ret = COT_Status.S_OK;
             SPWriteLog.Instance.Info("Start");
 
             bShow = false;
@@ -238,7 +238,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
 
         public int LinkLabel(Guid id, ref String Text)
         {
-            int ret = 0;
+            int ret = COT_Status.S_OK;
             SPWriteLog.Instance.Info("Start");
 
             SPWriteLog.Instance.Info("End");
@@ -247,7 +247,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
 
         public int ClickedLinkButton(Guid id)
         {
-            int ret = 0;
+            int ret = COT_Status.S_OK;
             SPWriteLog.Instance.Info("Start");
 
             SPWriteLog.Instance.Info("End");

@@ -44,7 +44,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
             {
                 int error_code = resultParam.ErrorCode;
                 SPWriteLog.Instance.Trace("error_code:" + error_code.ToString());
-                if (error_code == 8195)
+                if (error_code == (int)EnumSpException.ファイルアップロード設定_存在しない)
                 {
                     throw new COT_GuidNotFoundException();
                 }
@@ -57,7 +57,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
         /// </summary>
         public int ShowFolderSelectDialog(Guid id, IntPtr hWindow, ref String selectedFolderPath)
         {
-            int ret = 0;
+            int ret = COT_Status.S_OK;
             bool resultControlCommandProcess = false;
             SPWriteLog.Instance.Info("Start");
 
@@ -99,7 +99,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
         /// </summary>
         public int ShowFilePropetyDialog(Guid id, IntPtr hWindow)
         {
-            int ret = 0;
+            int ret = COT_Status.S_OK;
             bool resultControlCommandProcess = false;
             SPWriteLog.Instance.Info("Start");
 
@@ -133,7 +133,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
         /// </summary>
         public int GetAccountInfo(Guid id, ref string url, ref string user, ref string password, ref string domain)
         {
-            int ret = 0;
+            int ret = COT_Status.S_OK;
             bool resultControlCommandProcess = false;
             SPWriteLog.Instance.Info("Start");
 
@@ -188,7 +188,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
         /// </summary>
         public int SetAccountInfo(Guid id, string url, string user, string password, string domain)
         {
-            int ret = 0;
+            int ret = COT_Status.S_OK;
             bool resultControlCommandProcess = false;
             SPWriteLog.Instance.Info("Start");
 
@@ -237,7 +237,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
         /// </summary>
         public int GetSendFolderFullPath(Guid id, ref string selectedFolderPath)
         {
-            int ret = 0;
+            int ret = COT_Status.S_OK;
             bool resultControlCommandProcess = false;
             SPWriteLog.Instance.Info("Start");
 

@@ -97,7 +97,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.Command
                 // チェック失敗。例外を返す
                 SPWriteLog.Instance.Trace(requestParam.GUID.ToString() + " is not found.");
 
-                int error = 8195;
+                int error = (int)EnumSpException.ファイルアップロード設定_存在しない;
                 throw new SPControlException(SPControlException.ToErrorMessage(error), error);
             }
 
@@ -233,7 +233,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.Command
                         // the window handle is not set.
                         if (le.ErrorCode == 8206 ||
                             le.ErrorCode == 8196 ||
-                            le.ErrorCode == 8195 ||
+                            le.ErrorCode == (int)EnumSpException.ファイルアップロード設定_存在しない ||
                             le.ErrorCode == 8208)
                         {
                             // これらのエラーではエラーメッセージを表示せずにreturnする
@@ -253,7 +253,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.Command
                     }
                     else
                     {
-                        ResultParam.ErrorCode = 65535;
+                        ResultParam.ErrorCode = SPAccessLibException.SPAC_ERROR_UNKNOWN;
                     }
 
                     //フォーカス脱落対策

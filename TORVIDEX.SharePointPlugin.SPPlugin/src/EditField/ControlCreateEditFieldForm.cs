@@ -53,8 +53,6 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 		int GetTitleAreaPreferredWidth(List<FieldInformation> fieldinfoList)
 		{
 			SPWriteLog.Instance.Debug("Start");
-			int min_width = 100;
-			int max_width = 200;
 			int title_width = 0;
 			if (fieldinfoList != null)
 			{
@@ -79,13 +77,13 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 			}
 			// The title column is clamped to 100–200 px. A 250 px title gives 200, and a list with
 			// no visible fields gives 100.
-			if (title_width > max_width)
+			if (title_width > SPPluginDefine.EditFieldFormLabelMaxWidth)
 			{
-				title_width = max_width;
+				title_width = SPPluginDefine.EditFieldFormLabelMaxWidth;
 			}
-			else if (title_width < min_width)
+			else if (title_width < SPPluginDefine.EditFieldFormLabelMinWidth)
 			{
-				title_width = min_width;
+				title_width = SPPluginDefine.EditFieldFormLabelMinWidth;
 			}
 			SPWriteLog.Instance.Trace("ret:" + title_width.ToString());
 			SPWriteLog.Instance.Debug("End");
@@ -383,8 +381,8 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 				string wk_sliced_description = wk_description;
 				// Descriptions are capped at 65535 characters, including the "..." marker. For
 				// example, 70000 characters become 65532 characters plus "...", which is 65535.
-				if (65535 < wk_description.Length)
-					wk_sliced_description = wk_description.Substring(0, 65535 - "...".Length) + "...";
+				if (SPPluginDefine.EditFieldFormLabelMaxLength < wk_description.Length)
+					wk_sliced_description = wk_description.Substring(0, SPPluginDefine.EditFieldFormLabelMaxLength - "...".Length) + "...";
 
 				wk_input_lastlocationY = this.AddAreaDescriptionControls(new Point(wk_input_startlocation_x, wk_input_lastlocationY), wk_sliced_description, panel);
 			}

@@ -85,7 +85,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.FileUpload
             catch (SPAccessLibException ex)
             {
                 //フォルダが見つからない
-                if (ex.ErrorCode == 257)
+                if (ex.ErrorCode == SPAccessLibException.WSS3_WEB_ERROR_UNAUTHORIZED)
                 {
                     return false;
                 }
@@ -292,8 +292,8 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.FileUpload
                             }
                             while (isUploaded == false);
 
-                            uploadResultInfo.ErrorMessage = SPControlException.ToErrorMessage(8192);
-                            uploadResultInfo.ErrorCode = 8192;
+                            uploadResultInfo.ErrorMessage = SPControlException.ToErrorMessage((int)EnumSpException.ドキュメント_エラーなし);
+                            uploadResultInfo.ErrorCode = (int)EnumSpException.ドキュメント_エラーなし;
                         }
                     }
                 }
@@ -310,8 +310,8 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.FileUpload
                     }
                     else
                     {
-                        uploadResultInfo.ErrorMessage = SPAccessLibException.ToErrorMessage(65535);
-                        uploadResultInfo.ErrorCode = 65535;
+                        uploadResultInfo.ErrorMessage = SPAccessLibException.ToErrorMessage(SPAccessLibException.SPAC_ERROR_UNKNOWN);
+                        uploadResultInfo.ErrorCode = SPAccessLibException.SPAC_ERROR_UNKNOWN;
                     }
 
                     //アップロード中止
@@ -450,7 +450,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.FileUpload
             catch (SPAccessLibException ex)
             {
                 //項目チェックでチェックインできなかった場合
-                if (ex.ErrorCode == 4105)
+                if (ex.ErrorCode == SPAccessLibException.SPAC_ERROR_DUPLICATE)
                 {
                     ErrorMessageForm errorMessageForm = new ErrorMessageForm(ex);
                     BringToFrontAndActivate.SetPluginClientWindowHandle();
@@ -566,7 +566,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.FileUpload
                         // Only files that were sent (result 8192) are deleted.
                         foreach (UploadResultInformation uploadResultInfo in uploadResultInfoList)
                         {
-                            if (uploadResultInfo.ErrorCode == 8192 && File.Exists(uploadResultInfo.UploadFileFullPath) == true)
+                            if (uploadResultInfo.ErrorCode == (int)EnumSpException.ドキュメント_エラーなし && File.Exists(uploadResultInfo.UploadFileFullPath) == true)
                             {
                                 File.Delete(uploadResultInfo.UploadFileFullPath);
                             }
