@@ -404,7 +404,6 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
                     // is still returned.
                     if (resultParam != null)
                     {
-                        Guid tempGuid = resultParam.GUID;
                         newid = resultParam.GUID;
                         SPWriteLog.Instance.Trace("create guid:" + newid.ToString());
                     }
@@ -489,7 +488,6 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
                     // If ResultParam is null on success, dstid keeps the caller's value.
                     if (resultParam != null)
                     {
-                        Guid tempGuid = resultParam.GUID;
                         dstid = resultParam.GUID;
                         SPWriteLog.Instance.Trace("copy dstguid:" + dstid.ToString());
                     }

@@ -103,7 +103,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
                     {
                         double num = 0;
                         string display =
-                            ((TypeNumberInfo)info).FieldValue; // パースに失敗した場合を考えて、ここでいったんfieldvalueで初期化
+                            info.FieldValue; // パースに失敗した場合を考えて、ここでいったんfieldvalueで初期化
 
                         if (Double.TryParse(info.FieldValue, out num))
                         {
@@ -214,7 +214,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
                 item.SubItems.Add(EscapeListViewItemText(info.Description));
                 // An empty required value highlights the whole row, but only while item styling is
                 // on; rows with their own cell colours stay unhighlighted.
-                if (required && ((info as FieldNameValue).FieldValue == string.Empty))
+                if (required && (info.FieldValue == string.Empty))
                 {
                     if (listView.Items[listView.Items.Count - 1].UseItemStyleForSubItems)
                     {

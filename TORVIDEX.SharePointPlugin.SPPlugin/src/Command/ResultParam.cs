@@ -115,9 +115,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.Command
             string selectFldrPath = !string.IsNullOrEmpty(this.SelectFolderPath) ? "SelectFolderPath:" + this.SelectFolderPath.ToString() : string.Empty;
             retText += ((retText != string.Empty) && (selectFldrPath != string.Empty) ? " / " + selectFldrPath : selectFldrPath);
 
-            // The cast to object forces a reference null check and the default ToString, bypassing
-            // any operator or override on the account type.
-            String accInfo = ((object)this.AccountInfo != null ? "AccountInfo:" + ((object)this.AccountInfo).ToString() : string.Empty);
+            String accInfo = (this.AccountInfo != null ? "AccountInfo:" + this.AccountInfo.ToString() : string.Empty);
             retText += ((retText != string.Empty) && (accInfo != string.Empty) ? " / " + accInfo : accInfo);
 
             String errCode = (this.ErrorCode != 0 ? "ErrorCode:" + this.ErrorCode.ToString() : string.Empty);

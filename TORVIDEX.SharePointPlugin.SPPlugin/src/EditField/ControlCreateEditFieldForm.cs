@@ -65,7 +65,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 						if (wk_field_info.Type != FieldType.PlainText.ToString())
 						{
 							Label wk_title_label = new Label();
-							wk_title_label.Text = ((FieldNameValue)wk_field_info).DisplayName;
+							wk_title_label.Text = wk_field_info.DisplayName;
 							int wk_width = wk_title_label.PreferredWidth;
 							if (wk_width > title_width)
 							{
@@ -226,11 +226,11 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 			bool wk_unique_check = (fieldInfo.EnforceUniqueValues == "TRUE" && (!fieldInfo.GetType().Equals(typeof(TypeFileInfo))));
 			// The title is drawn 3 px below the row's top.
 			Point wk_startDrawLocation = new Point(panel.Padding.Left, startLocationY + 3);
-			InitializeFieldTitleLabelControlProperty wk_init_label = new InitializeFieldTitleLabelControlProperty(((FieldNameValue)fieldInfo).DisplayName, wk_required_check, wk_unique_check, titleWidth, wk_startDrawLocation);
+			InitializeFieldTitleLabelControlProperty wk_init_label = new InitializeFieldTitleLabelControlProperty(fieldInfo.DisplayName, wk_required_check, wk_unique_check, titleWidth, wk_startDrawLocation);
 			Label wk_fieldtitle_label = new Label();
 			// This label is kept so that CreateEditFormField can resize it to the title width of
 			// later rebuilds.
-			if (((FieldNameValue)fieldInfo).FieldName == "ContentType")
+			if (fieldInfo.FieldName == "ContentType")
 			{
 				ContentTypeIDLabel = wk_fieldtitle_label;
 			}
@@ -412,7 +412,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 					// ContentType is skipped because CreateField already built it once in
 					// EditFormPanel. Rebuilding it here would create a second combo box on every
 					// refresh.
-					if ((wk_field_info.ReadOnly != "TRUE") && (wk_field_info.Hidden != "TRUE") && (((FieldNameValue)wk_field_info).FieldName != "ContentType"))
+					if ((wk_field_info.ReadOnly != "TRUE") && (wk_field_info.Hidden != "TRUE") && (wk_field_info.FieldName != "ContentType"))
 					{
 						// The PlainText field is filled with the file name. When there is no file
 						// name, the whole row is omitted rather than shown empty.
@@ -422,7 +422,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 							{
 								continue;
 							}
-							((FieldNameValue)wk_field_info).FieldValue = filename;
+							wk_field_info.FieldValue = filename;
 						}
 						// Each row starts 9 px below the bottom of the previous one. The first row
 						// starts at 9.
@@ -584,13 +584,13 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 			// default, and the loop below then puts these values back in memory.
 			foreach (FieldInformation fieldInfo in selectContentTypeALlFieldInfoList)
 			{
-				if ((fieldInfo.ReadOnly != "TRUE") && (fieldInfo.Hidden != "TRUE") && (((FieldNameValue)fieldInfo).FieldName != "ContentType"))
+				if ((fieldInfo.ReadOnly != "TRUE") && (fieldInfo.Hidden != "TRUE") && (fieldInfo.FieldName != "ContentType"))
 				{
-					FieldValueIfo.Add(new FieldNameValue(System.Guid.Empty, ((FieldNameValue)fieldInfo).FieldName,
-														 ((FieldNameValue)fieldInfo).FieldValue,
-														 ((FieldNameValue)fieldInfo).DisplayName,
-														 ((FieldNameValue)fieldInfo).DefaultValue));
-					((FieldNameValue)fieldInfo).FieldValue = ((FieldNameValue)fieldInfo).DefaultValue;
+					FieldValueIfo.Add(new FieldNameValue(System.Guid.Empty, fieldInfo.FieldName,
+														 fieldInfo.FieldValue,
+														 fieldInfo.DisplayName,
+														 fieldInfo.DefaultValue));
+					fieldInfo.FieldValue = fieldInfo.DefaultValue;
 				}
 
 			}
@@ -604,14 +604,14 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 			//そして、editfieldformへメモリ値を反映する
 			foreach (FieldInformation fieldInfo in selectContentTypeALlFieldInfoList)
 			{
-				if ((fieldInfo.ReadOnly != "TRUE") && (fieldInfo.Hidden != "TRUE") && (((FieldNameValue)fieldInfo).FieldName != "ContentType"))
+				if ((fieldInfo.ReadOnly != "TRUE") && (fieldInfo.Hidden != "TRUE") && (fieldInfo.FieldName != "ContentType"))
 				{
 					// The lookup is by FieldName, so a field that appears twice gets back the
 					// first cached value. Fields with no cached entry keep the default.
-					FieldNameValue wk_OldFieldNameValue = FieldValueIfo.Find(fnvalue => fnvalue.FieldName == ((FieldNameValue)fieldInfo).FieldName);
+					FieldNameValue wk_OldFieldNameValue = FieldValueIfo.Find(fnvalue => fnvalue.FieldName == fieldInfo.FieldName);
 					if (wk_OldFieldNameValue != null)
 					{
-						((FieldNameValue)fieldInfo).FieldValue = wk_OldFieldNameValue.FieldValue;
+						fieldInfo.FieldValue = wk_OldFieldNameValue.FieldValue;
 					}
 				}
 			}
@@ -645,7 +645,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
                 {
                     if ((fieldInfo.ReadOnly != "TRUE") && (fieldInfo.Hidden != "TRUE"))
                     {
-                        if (((FieldNameValue)fieldInfo).FieldName == "ContentType")
+                        if (fieldInfo.FieldName == "ContentType")
                         {
                             last_location_Y += 9;
                             last_location_Y = this.AddInputControls2EditFieldForm(titleWidth, fieldInfo, last_location_Y, EditFormPanel);

@@ -104,8 +104,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
             ctrl.Text = Text;
             // The 3 extra pixels leave a margin below the measured text. The width stays as the
             // base set it, so only the height follows the text.
-            var size = new Size(ctrl.Width, GetLabelPreferredHeight(ctrl) + 3);
-            ctrl.Size = size;
+            ctrl.Size = new Size(ctrl.Width, GetLabelPreferredHeight(ctrl) + 3);
             SPWriteLog.Instance.Debug("End");
             return ctrl;
         }
@@ -347,15 +346,15 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
             else if (ChoiceMenuList.Count + 1 == AddedControlCount)
             {
                 ((TextBox)ctrl).MaxLength = 255;
-                ((TextBox)ctrl).Tag = SPObject.SPField.FieldType.Choice.ToString() + "TB";
+                ctrl.Tag = SPObject.SPField.FieldType.Choice.ToString() + "TB";
                 FillInChoiceTextBox = (TextBox)ctrl;
                 FillInChoiceTextBox.Enter += FillInChoiceTextBox_Enter;
             }
             ctrl.Name = DocLibFieldInfo.FieldName;
             if (typeof(CheckBox) == ctrl.GetType())
             {
-                ((CheckBox)ctrl).AutoSize = true;
-                AddedChoiceCcontrolList.Add((CheckBox)ctrl);
+                ctrl.AutoSize = true;
+                AddedChoiceCcontrolList.Add(ctrl);
             }
             SPWriteLog.Instance.Debug("End");
             return ctrl;
@@ -481,9 +480,9 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
             SPWriteLog.Instance.Debug("Start");
             if (AddedControlCount == 0)
             {
-                ((RadioButton)ctrl).Tag = SPObject.SPField.FieldType.Choice.ToString() + AddedControlCount.ToString();
+                ctrl.Tag = SPObject.SPField.FieldType.Choice.ToString() + AddedControlCount.ToString();
                 ctrl.Text = string.Empty;
-                AddedChoiceCcontrolList.Add((RadioButton)ctrl);
+                AddedChoiceCcontrolList.Add(ctrl);
                 // The radio is made square with no text, so only its button shows beside the combo
                 // box.
                 ctrl.Size = new Size(ctrl.Height, ctrl.Height);
@@ -491,7 +490,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
             }
             else if (AddedControlCount == 1)
             {
-                ((ComboBox)ctrl).Tag = SPObject.SPField.FieldType.Choice.ToString() + "CB";
+                ctrl.Tag = SPObject.SPField.FieldType.Choice.ToString() + "CB";
                 ((ComboBox)ctrl).Items.Add("");
                 foreach (var item in ChoiceMenuList)
                 {
@@ -505,11 +504,11 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
             }
             else if (AddedControlCount == 2)
             {
-                ((RadioButton)ctrl).Tag = SPObject.SPField.FieldType.Choice.ToString() + "FC";
+                ctrl.Tag = SPObject.SPField.FieldType.Choice.ToString() + "FC";
                 ctrl.Text = TorvidexLoc.Instance.Loc("Specify value:");
-                ((RadioButton)ctrl).AutoSize = true;
+                ctrl.AutoSize = true;
                 ctrl.Anchor = AnchorStyles.Top | AnchorStyles.Left;
-                AddedChoiceCcontrolList.Add((RadioButton)ctrl);
+                AddedChoiceCcontrolList.Add(ctrl);
                 // The combo box is not added to AddedChoiceCcontrolList, so the fill-in radio is
                 // the list's second entry, at index 1, not index 2.
                 FillInChoiceControlIndex = AddedControlCount - 1;
@@ -517,7 +516,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
             else if (AddedControlCount == 3)
             {
                 ((TextBox)ctrl).MaxLength = 255;
-                ((TextBox)ctrl).Tag = SPObject.SPField.FieldType.Choice.ToString() + "TB";
+                ctrl.Tag = SPObject.SPField.FieldType.Choice.ToString() + "TB";
                 FillInChoiceTextBox = (TextBox)ctrl;
                 FillInChoiceTextBox.Enter += FillInChoiceTextBox_Enter;
             }
@@ -527,7 +526,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
         protected virtual void InitializeCaseDefault(Control ctrl)
         {
             SPWriteLog.Instance.Debug("Start");
-            ((ComboBox)ctrl).Tag = SPObject.SPField.FieldType.Choice.ToString() + AddedControlCount.ToString();
+            ctrl.Tag = SPObject.SPField.FieldType.Choice.ToString() + AddedControlCount.ToString();
             ((ComboBox)ctrl).Items.Add("");
             foreach (var item in ChoiceMenuList)
             {

@@ -107,13 +107,13 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
             base.ControlPropertyInitialize(ctrl);
             if (this.ChoiceMenuList.Count > AddedControlCount)
             {
-                ((RadioButton)ctrl).Tag = FieldType.Choice.ToString() + AddedControlCount.ToString();
+                ctrl.Tag = FieldType.Choice.ToString() + AddedControlCount.ToString();
                 ctrl.Text = this.ChoiceMenuList[AddedControlCount];
                 ctrl.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             }
             else if (this.ChoiceMenuList.Count == AddedControlCount)
             {
-                ((RadioButton)ctrl).Tag = FieldType.Choice.ToString() + "FC";
+                ctrl.Tag = FieldType.Choice.ToString() + "FC";
                 ctrl.Text = TorvidexLoc.Instance.Loc("Specify value:");
                 ctrl.Anchor = AnchorStyles.Top | AnchorStyles.Left;
                 // The index is stored so later steps can find the fill-in button in
@@ -123,7 +123,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
             else if (this.ChoiceMenuList.Count + 1 == AddedControlCount)
             {
                 ((TextBox)ctrl).MaxLength = 255;
-                ((TextBox)ctrl).Tag = FieldType.Choice.ToString() + "TB";
+                ctrl.Tag = FieldType.Choice.ToString() + "TB";
                 this.FillInChoiceTextBox = (TextBox)ctrl;
                 FillInChoiceTextBox.Enter += new System.EventHandler(this.FillInChoiceTextBox_Enter);
             }
@@ -133,8 +133,8 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
             // FillInChoiceTextBox instead.
             if (typeof(RadioButton) == ctrl.GetType())
             {
-                ((RadioButton)ctrl).AutoSize = true;
-                AddedChoiceCcontrolList.Add((RadioButton)ctrl);
+                ctrl.AutoSize = true;
+                AddedChoiceCcontrolList.Add(ctrl);
             }
             SPWriteLog.Instance.Debug("End");
             return ctrl;

@@ -80,13 +80,12 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
                 // Unlike the display text, no newline is trimmed here. Each complete id/value pair
                 // becomes its own "id;#value" line after the type header.
                 var tagList = new List<string>(this.DocLibFieldInfo.FieldValue.Replace(";;#", "\r").Replace(";#", "\n").Replace("\r", ";;#").Split('\n'));
-                ((TextBox)ctrl).Tag = FieldType.Note.ToString() + "\r\n";
+                ctrl.Tag = FieldType.Note.ToString() + "\r\n";
                 for (int i = 0; i < tagList.Count; i += 2)
                 {
                     if (i + 1 < tagList.Count)
                     {
-                        var tb = (TextBox)ctrl;
-                        tb.Tag += tagList[i] + ";#" + tagList[i + 1] + "\r\n";
+                        ctrl.Tag += tagList[i] + ";#" + tagList[i + 1] + "\r\n";
                     }
                 }
             }

@@ -28,7 +28,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
                 {
                     ctrl.Tag = "Percentage";
                     var dvalue = 0.0;
-                    var svalue = ((TypeNumberInfo)this.DocLibFieldInfo).FieldValue;
+                    var svalue = this.DocLibFieldInfo.FieldValue;
 
                     // A stored 0.25 is shown as 25. A value that cannot be parsed is shown as it
                     // is.

@@ -30,7 +30,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
             if (typeof(TypeURLInfo) == this.DocLibFieldInfo.GetType())
             {
                 ((TextBox)ctrl).MaxLength = 255;
-                ((TextBox)ctrl).Tag = this.Tag;
+                ctrl.Tag = this.Tag;
                 ctrl.Name = this.DocLibFieldInfo.FieldName;
                 var fieldValue = this.DocLibFieldInfo.FieldValue.Replace(", ", ",");
                 string URL = string.Empty;

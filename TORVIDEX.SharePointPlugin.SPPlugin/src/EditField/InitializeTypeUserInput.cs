@@ -25,7 +25,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
             if (typeof(TypeUserInfo) == this.DocLibFieldInfo.GetType())
             {
                 ((TextBox)ctrl).MaxLength = 32767;
-                ((TextBox)ctrl).Tag = FieldType.User.ToString();
+                ctrl.Tag = FieldType.User.ToString();
                 ctrl.Text = string.Empty;
                 if (this.DocLibFieldInfo.FieldValue.Length > 0)
                 {

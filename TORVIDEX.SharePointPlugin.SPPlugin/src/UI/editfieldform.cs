@@ -431,7 +431,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.UI
             {
                 foreach (Control ctrl in all)
                 {
-                    if (ctrl.Name == fieldname && typeof(TextBox) == ctrl.GetType() && (string)((TextBox)ctrl).Tag == "Description")
+                    if (ctrl.Name == fieldname && typeof(TextBox) == ctrl.GetType() && (string)ctrl.Tag == "Description")
                     {
                         if (ctrl.Text == null)
                         {

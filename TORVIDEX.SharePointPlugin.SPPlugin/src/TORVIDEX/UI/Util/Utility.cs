@@ -91,9 +91,9 @@ namespace TORVIDEX.UI.Util
 
             // The walk is depth first over every child, so a nested container's children are
             // mirrored after that container.
-            foreach (object obj in ctrl.Controls)
+            foreach (Control child in ctrl.Controls)
             {
-                SetR2LChildContainers((Control)obj, resetAnchor);
+                SetR2LChildContainers(child, resetAnchor);
             }
         }
 
