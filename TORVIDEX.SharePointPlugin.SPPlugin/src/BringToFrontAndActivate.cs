@@ -74,26 +74,26 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin
         public static void Execute(Form form)
         {
             SPWriteLog.Instance.Debug("Start");
-            int	pid	= 0;
+            int	windowThreadId	= 0;
             // SPPluginIIClient からのコマンドの場合は WindowHandle を使用する。
             // CapKey からのコマンドの場合は FrontWindow を使用する。
             if(IsProcessIdExist == true)
             {
-                pid = WindowThreadProcessId;
+                windowThreadId = WindowThreadProcessId;
             }
             else
             {
-                pid = GetWindowThreadProcessId(GetForegroundWindow(), IntPtr.Zero);
+                windowThreadId = GetWindowThreadProcessId(GetForegroundWindow(), IntPtr.Zero);
             }
             int	tid = GetCurrentThreadId();
 
             // The detach below must always follow the attach, or the two threads stay linked.
             // Neither call's result is checked.
-            AttachThreadInput(tid, pid, true);
+            AttachThreadInput(tid, windowThreadId, true);
 
             form.Activate();
 
-            AttachThreadInput(tid, pid, false);
+            AttachThreadInput(tid, windowThreadId, false);
             SPWriteLog.Instance.Debug("End");
         }
     }

@@ -34,19 +34,19 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ApplicationSetting
         public FileUploadSetting FindFileUploadSettng(Guid guid)
         {
             SPWriteLog.Instance.Info("Start");
-            FileUploadSetting f = null;
+            FileUploadSetting result = null;
             try
             {
-                f = FileUploadSettngList.Find(
+                result = FileUploadSettngList.Find(
                     delegate(FileUploadSetting fileUploadSetting) { return fileUploadSetting.GUID == guid; });
             }
             catch (Exception e)
             {
-                f = null;
+                result = null;
                 SPWriteLog.Instance.Error(e);
             }
             SPWriteLog.Instance.Info("End");
-            return f;
+            return result;
         }
 
         /// <summary>

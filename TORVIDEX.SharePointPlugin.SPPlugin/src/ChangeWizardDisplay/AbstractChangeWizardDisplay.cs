@@ -101,15 +101,15 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
                 {
                     if (((TypeNumberInfo)info).Percentage == "TRUE")
                     {
-                        double num = 0;
+                        double fraction = 0;
                         string display =
                             info.FieldValue; // パースに失敗した場合を考えて、ここでいったんfieldvalueで初期化
 
-                        if (Double.TryParse(info.FieldValue, out num))
+                        if (Double.TryParse(info.FieldValue, out fraction))
                         {
                             // A percentage is stored as a fraction, so 0.25 is shown as "25%".
                             // Unparsable text is shown as it is.
-                            display = (num * 100).ToString() + "%";
+                            display = (fraction * 100).ToString() + "%";
                         }
 
                         item.SubItems.Add(EscapeListViewItemText(display));

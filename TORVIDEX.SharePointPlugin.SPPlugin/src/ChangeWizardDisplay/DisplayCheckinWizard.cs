@@ -82,12 +82,12 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
 
                     RefreshListViewFromFieldInfoList(Form.ListView_Field, fieldInfoList);
                 }
-                catch (SPAccessLibException owex)
+                catch (SPAccessLibException ex)
                 {
-                    ErrorMessageForm errorMessageForm = new ErrorMessageForm(owex);
+                    ErrorMessageForm errorMessageForm = new ErrorMessageForm(ex);
                     Form.Activate();
                     errorMessageForm.ShowDialog();
-                    SPWriteLog.Instance.Error(owex);
+                    SPWriteLog.Instance.Error(ex);
                 }
 
                 SPWriteLog.Instance.Debug("End");

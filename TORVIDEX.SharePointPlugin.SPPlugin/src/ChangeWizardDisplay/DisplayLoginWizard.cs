@@ -97,13 +97,13 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
                     // The account may have changed, so the Upload page rebuilds its tree.
                     Form.IsUseInitWizardDisplay = true;
                 }
-                catch (Exception owex)
+                catch (Exception ex)
                 {
                     res_check = false;
-                    ErrorMessageForm errorMessageForm = new ErrorMessageForm(owex);
+                    ErrorMessageForm errorMessageForm = new ErrorMessageForm(ex);
                     Form.Activate();
                     errorMessageForm.ShowDialog();
-                    SPWriteLog.Instance.Error(owex);
+                    SPWriteLog.Instance.Error(ex);
                 }
 
                 SPWriteLog.Instance.Debug("End");

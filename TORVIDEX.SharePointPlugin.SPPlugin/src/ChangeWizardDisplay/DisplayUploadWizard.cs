@@ -149,11 +149,11 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
 
             }
 
-            catch (SPAccessLibException owex)
+            catch (SPAccessLibException ex)
             {
 
                 // Show error message form
-                ErrorMessageForm errorMessageForm = new ErrorMessageForm(owex);
+                ErrorMessageForm errorMessageForm = new ErrorMessageForm(ex);
                 Form.Activate();
                 errorMessageForm.ShowDialog();
 
@@ -163,7 +163,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
                 // until the tree is rebuilt.
                 SetTreeNodeStateDisabled(selectedTreeNode);
 
-                SPWriteLog.Instance.Error(owex);
+                SPWriteLog.Instance.Error(ex);
 
             }
 
@@ -259,22 +259,22 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
         {
             SPWriteLog.Instance.Trace("Start");
 
-            foreach (TreeNode subno in treenode.Nodes)
+            foreach (TreeNode subNode in treenode.Nodes)
             {
-                if (subno.Text == splitPath[index])
+                if (subNode.Text == splitPath[index])
                 {
                     if ((index + 1) >= splitPath.Length)
                     {
-                        return subno;
+                        return subNode;
                     }
 
                     // A matching node with no children ends the search with null, because the
                     // remaining segments cannot be found below it.
-                    if (subno.Nodes.Count != 0)
+                    if (subNode.Nodes.Count != 0)
                     {
-                        subno.Expand();
+                        subNode.Expand();
                         index++;
-                        return RecursiveSelectedTreeNodeExpand(subno, splitPath, index);
+                        return RecursiveSelectedTreeNodeExpand(subNode, splitPath, index);
                     }
 
                 }
@@ -385,13 +385,13 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
                 }
 
             }
-            catch (SPAccessLibException owex)
+            catch (SPAccessLibException ex)
             {
-                ErrorMessageForm errorMessageForm = new ErrorMessageForm(owex);
+                ErrorMessageForm errorMessageForm = new ErrorMessageForm(ex);
                 Form.Activate();
                 errorMessageForm.ShowDialog();
 
-                SPWriteLog.Instance.Error(owex);
+                SPWriteLog.Instance.Error(ex);
             }
             finally
             {
@@ -536,9 +536,9 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
 
 
                 }
-                catch (SPAccessLibException owex)
+                catch (SPAccessLibException ex)
                 {
-                    ErrorMessageForm errorMessageForm = new ErrorMessageForm(owex);
+                    ErrorMessageForm errorMessageForm = new ErrorMessageForm(ex);
                     Form.Activate();
                     errorMessageForm.ShowDialog();
 
@@ -546,7 +546,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
                     Form.Button_Back.Enabled = true;
                     Form.Button_Cancel.Enabled = true;
 
-                    SPWriteLog.Instance.Error(owex);
+                    SPWriteLog.Instance.Error(ex);
                 }
                 finally
                 {
@@ -749,11 +749,11 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.ChangeWizardDisplay
                         // Check connection
                         CheckConnection.ValidateAuthMethod(Form.GetAccountInformationFromSettingWizardForm());
                     }
-                    catch (Exception owex)
+                    catch (Exception ex)
                     {
                         res_check = false;
 
-                        ErrorMessageForm errorMessageForm = new ErrorMessageForm(owex);
+                        ErrorMessageForm errorMessageForm = new ErrorMessageForm(ex);
                         Form.Activate();
                         errorMessageForm.ShowDialog();
                     }

@@ -327,8 +327,8 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 			}
 			else
 			{
-				CreateTypeUnknownInputForm wk_create_typeunox = new CreateTypeUnknownInputForm(fieldInfo);
-				wk_lastlocationY = wk_create_typeunox.CreateFieldInputForm(Font, startlocationX, startlocationY, panel);
+				CreateTypeUnknownInputForm wk_create_typeunknown = new CreateTypeUnknownInputForm(fieldInfo);
+				wk_lastlocationY = wk_create_typeunknown.CreateFieldInputForm(Font, startlocationX, startlocationY, panel);
 			}
 			SPWriteLog.Instance.Trace("ret:" + wk_lastlocationY.ToString());
 			SPWriteLog.Instance.Debug("End");
@@ -579,14 +579,14 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 
 			//更新前のリストとして引数に指定しているのにFindSelectContentTypeFieldInfoListを使ってはいけない
 			//更新前の値を保持
-			List<FieldNameValue> FieldValueIfo = new List<FieldNameValue>();
+			List<FieldNameValue> oldFieldValueList = new List<FieldNameValue>();
 			// The cached values are collected before the refresh. The refresh shows each field's
 			// default, and the loop below then puts these values back in memory.
 			foreach (FieldInformation fieldInfo in selectContentTypeALlFieldInfoList)
 			{
 				if ((fieldInfo.ReadOnly != "TRUE") && (fieldInfo.Hidden != "TRUE") && (fieldInfo.FieldName != "ContentType"))
 				{
-					FieldValueIfo.Add(new FieldNameValue(System.Guid.Empty, fieldInfo.FieldName,
+					oldFieldValueList.Add(new FieldNameValue(System.Guid.Empty, fieldInfo.FieldName,
 														 fieldInfo.FieldValue,
 														 fieldInfo.DisplayName,
 														 fieldInfo.DefaultValue));
@@ -608,7 +608,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 				{
 					// The lookup is by FieldName, so a field that appears twice gets back the
 					// first cached value. Fields with no cached entry keep the default.
-					FieldNameValue wk_OldFieldNameValue = FieldValueIfo.Find(fnvalue => fnvalue.FieldName == fieldInfo.FieldName);
+					FieldNameValue wk_OldFieldNameValue = oldFieldValueList.Find(fnvalue => fnvalue.FieldName == fieldInfo.FieldName);
 					if (wk_OldFieldNameValue != null)
 					{
 						fieldInfo.FieldValue = wk_OldFieldNameValue.FieldValue;

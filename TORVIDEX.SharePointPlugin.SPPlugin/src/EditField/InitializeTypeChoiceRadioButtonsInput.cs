@@ -76,7 +76,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
 
             var fieldValue = this.DocLibFieldInfo.FieldValue;
             var fieldValueLength = fieldValue.Length;
-            var choise = false;
+            var isMatched = false;
             if (fieldValueLength > 0)
             {
                 foreach (RadioButton choice in AddedChoiceCcontrolList)
@@ -85,12 +85,12 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
                     if (fieldValue == choice.Text && !choice.Checked)
                     {
                         choice.Checked = true;
-                        choise = true;
+                        isMatched = true;
                         break;
                     }
                 }
                 // A value that matches no listed choice is shown as a fill-in value.
-                if (IsFillInChoice && !choise)
+                if (IsFillInChoice && !isMatched)
                 {
                     this.FillInChoiceTextBox.Text = fieldValue;
                     var fc = (RadioButton)AddedChoiceCcontrolList[FillInChoiceControlIndex];

@@ -28,16 +28,16 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
             SPWriteLog.Instance.Debug("Start");
             string[] valueList = input_fieldvalue.Replace(";;#", "\r").Replace(";#", "\n").Trim('\n').Replace("\r", ";;#").Split('\n');
             List<string> ret_list = new List<string>();
-            bool v = true;
-            foreach (string s in valueList)
+            bool isId = true;
+            foreach (string token in valueList)
             {
-                if (v)
+                if (isId)
                 {
-                    v = false;
+                    isId = false;
                     continue;
                 }
-                v = true;
-                ret_list.Add(s);
+                isId = true;
+                ret_list.Add(token);
             }
             SPWriteLog.Instance.Debug("End");
             return ret_list;

@@ -30,16 +30,16 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.EditField
                 if (this.DocLibFieldInfo.FieldValue.Length > 0)
                 {
                     var valueList = this.DocLibFieldInfo.FieldValue.Replace(";#", "\n").Trim('\n').Split('\n');
-                    bool v = true;
-                    foreach (string s in valueList)
+                    bool isId = true;
+                    foreach (string token in valueList)
                     {
-                        if (v)
+                        if (isId)
                         {
-                            v = false;
+                            isId = false;
                             continue;
                         }
-                        v = true;
-                        ctrl.Text += s + ";";
+                        isId = true;
+                        ctrl.Text += token + ";";
                     }
                     ctrl.Text = ctrl.Text.Trim(';').Replace(";", "; ");
                 }

@@ -148,10 +148,10 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.FileUpload
             sPService.SetSelectedFileUploadTreeNodeInfo(fileUploadSetting.SelectedFileUploadTreeNodeInfo);
             DocLibInformation docLibInfo = sPService.GetDocLibInfo();
 
-            string slctctTypeID = fileUploadSetting.DocLibFieldInfo.ContentTypeInfo.ID;
+            string selectedContentTypeID = fileUploadSetting.DocLibFieldInfo.ContentTypeInfo.ID;
 
             List<TORVIDEX.SharePointPlugin.SPAccessLib.SPObject.SPField.FieldInformation> fieldInfoList =
-                docLibInfo.FindFieldInfoListFromID(slctctTypeID);
+                docLibInfo.FindFieldInfoListFromID(selectedContentTypeID);
 
             //インデックスの自動入力チェックボックスチェック有りの場合
             if (fileUploadSetting.IsAutoInputIndex == true && fieldInfoList != null)
@@ -247,8 +247,8 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.FileUpload
                             BringToFrontAndActivate.SetPluginClientWindowHandle();
                             conflictdialog.ShowDialog(uploadFileName, uploadFileNameList);
                             //ファイル名変更ボタンが押された場合
-                            ConfirmOverWriteDialogResultType ret = conflictdialog.ResultType;
-                            if (ret == ConfirmOverWriteDialogResultType.Skip) //スキップ
+                            ConfirmOverWriteDialogResultType resultType = conflictdialog.ResultType;
+                            if (resultType == ConfirmOverWriteDialogResultType.Skip) //スキップ
                             {
                                 // The Skip branch advances progress itself; the finally block still
                                 // adds its result row, marked as not uploaded.
@@ -259,11 +259,11 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.FileUpload
                                 pd.Value = totalFileCount++;
                                 continue;
                             }
-                            else if (ret == ConfirmOverWriteDialogResultType.Cancel) //キャンセル
+                            else if (resultType == ConfirmOverWriteDialogResultType.Cancel) //キャンセル
                             {
                                 isCancel = true;
                             }
-                            else if (ret == ConfirmOverWriteDialogResultType.FileNameChange) //ファイル名変更が選択された場合
+                            else if (resultType == ConfirmOverWriteDialogResultType.FileNameChange) //ファイル名変更が選択された場合
                             {
                                 uploadFileName = conflictdialog.UploadFileName;
                                 isExists = false;

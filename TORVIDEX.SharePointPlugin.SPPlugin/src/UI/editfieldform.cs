@@ -1028,9 +1028,9 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.UI
         /// 範囲外の場合は項目名を使用したメッセージを表示し、偽を返す
         /// </summary>
         /// <param name="fieldInfo">項目情報</param>
-        /// <param name="num"></param>
+        /// <param name="value"></param>
         /// <returns></returns>
-        private bool IsBetweenMinMax(SPField.FieldInformation fieldInfo, double num)
+        private bool IsBetweenMinMax(SPField.FieldInformation fieldInfo, double value)
         {
             SPAccessLib.SPWriteLog.Instance.Debug("Start");
             double imax, imin;
@@ -1057,7 +1057,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.UI
                 imax = double.Parse(max);
                 imin = double.Parse(min);
 
-                if (num > imax || num < imin)
+                if (value > imax || value < imin)
                 {
                     if (typeof(SPField.TypeNumberInfo) == fieldInfo.GetType())
                     {
@@ -1079,7 +1079,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.UI
                 if (max != string.Empty)
                 {
                     imax = double.Parse(max);
-                    if (num > imax)
+                    if (value > imax)
                     {
                         if (typeof(SPField.TypeNumberInfo) == fieldInfo.GetType())
                         {
@@ -1097,7 +1097,7 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.UI
                 if (min != string.Empty)
                 {
                     imin = double.Parse(min);
-                    if (num < imin)
+                    if (value < imin)
                     {
                         if (typeof(SPField.TypeNumberInfo) == fieldInfo.GetType())
                         {
@@ -1341,14 +1341,14 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.UI
         /// 範囲外は項目名を使用したメッセージを表示し、偽を返す
         /// </summary>
         /// <param name="fieldname">指定フィールド</param>
-        /// <param name="num"></param>
+        /// <param name="value"></param>
         /// <returns></returns>
-        private bool IsWithinLimit(string fieldname, double num)
+        private bool IsWithinLimit(string fieldname, double value)
         {
             SPAccessLib.SPWriteLog.Instance.Debug("Start");
             // Values beyond ±1.79e+308 are rejected. This is slightly inside the double limit of
             // about ±1.797e+308.
-            if (num < -1.79e+308 || num > 1.79e+308)
+            if (value < -1.79e+308 || value > 1.79e+308)
             {
                 TorvidexMessageBox.Show(string.Format(TorvidexLoc.Instance.Loc("Value in the [{0}] field is not a valid value."), fieldname), string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Hand, TorvidexLoc.localeID);
                 return false;
