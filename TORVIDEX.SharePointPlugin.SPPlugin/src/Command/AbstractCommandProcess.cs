@@ -225,16 +225,16 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.Command
                     // to the generic code 65535.
                     if (e.GetType() == typeof(SPControlException))
                     {
-                        SPControlException le =
+                        SPControlException controlException =
                             (SPControlException)e;
 
-                        ResultParam.ErrorCode = le.ErrorCode;
+                        ResultParam.ErrorCode = controlException.ErrorCode;
                         // For these codes the caller gets only the code. No dialog is shown and
                         // the window handle is not set.
-                        if (le.ErrorCode == 8206 ||
-                            le.ErrorCode == 8196 ||
-                            le.ErrorCode == (int)EnumSpException.ファイルアップロード設定_存在しない ||
-                            le.ErrorCode == 8208)
+                        if (controlException.ErrorCode == 8206 ||
+                            controlException.ErrorCode == 8196 ||
+                            controlException.ErrorCode == (int)EnumSpException.ファイルアップロード設定_存在しない ||
+                            controlException.ErrorCode == 8208)
                         {
                             // これらのエラーではエラーメッセージを表示せずにreturnする
                             SPWriteLog.Instance.Error(e);
@@ -246,10 +246,10 @@ namespace TORVIDEX.SharePointPlugin.SPPlugin.Command
                     }
                     else if (e.GetType() == typeof(SPAccessLibException))
                     {
-                        SPAccessLibException le =
+                        SPAccessLibException accessLibException =
                             (SPAccessLibException)e;
 
-                        ResultParam.ErrorCode = le.ErrorCode;
+                        ResultParam.ErrorCode = accessLibException.ErrorCode;
                     }
                     else
                     {
