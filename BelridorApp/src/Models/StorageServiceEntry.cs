@@ -2,32 +2,29 @@ using System;
 
 namespace BelriDor.Models
 {
-    namespace BelriDor.Models
+    /// <summary>
+    /// An account type offered on the add-account wizard's provider selection page; ProviderType
+    /// defaults to "Common".
+    /// </summary>
+    public class StorageServiceEntry
     {
-        /// <summary>
-        /// The nested namespace makes the full type name
-        /// BelriDor.Models.BelriDor.Models.StorageServiceEntry. ProviderType defaults to "Common".
-        /// </summary>
-        public class StorageServiceEntry
+        public string ProviderType { get; set; } = "Common";
+
+        public StorageServiceEntry(Type type)
         {
-            public string ProviderType { get; set; } = "Common";
-
-            public StorageServiceEntry(Type type)
-            {
-                Type = type;
-            }
-
-            public Type Type { get; set; }
-
-            public string Image { get; set; }
-
-            public string NewAccountRegistrationUrl { get; set; }
-
-            public string Note { get; set; }
-
-            public bool IsDisabled { get; set; }
-
-            public bool IsSelected { get; set; }
+            Type = type;
         }
+
+        public Type Type { get; set; }
+
+        public string Image { get; set; }
+
+        public string NewAccountRegistrationUrl { get; set; }
+
+        public string Note { get; set; }
+
+        public bool IsDisabled { get; set; }
+
+        public bool IsSelected { get; set; }
     }
 }

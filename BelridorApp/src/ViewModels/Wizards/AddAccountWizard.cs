@@ -5,7 +5,7 @@ namespace BelriDor.ViewModels.Wizards
     using System;
     using System.Linq;
     using BelriDor.Base;
-    using BelriDor.Models.BelriDor.Models;
+    using BelriDor.Models;
     using BelriDor.ViewModels.Wizards.AddAccount;
 
     #endregion

@@ -10,7 +10,7 @@ namespace BelriDor.ViewModels.Wizards.AddAccount
 
     using BelriDor.Base;
     using BelriDor.Base.Misc;
-    using BelriDor.Models.BelriDor.Models;
+    using BelriDor.Models;
 
     #endregion
 
